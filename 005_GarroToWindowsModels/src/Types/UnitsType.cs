@@ -1,0 +1,11 @@
+namespace GarroTo.Windows.Models.Types
+{
+    public enum UnitsType
+    {
+        /// <summary>
+        /// Imperial is 0, so an unset value means Imperial.
+        /// </summary>
+        Imperial = 0,
+        Metric 
+    }
+}

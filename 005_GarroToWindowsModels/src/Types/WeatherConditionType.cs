@@ -1,0 +1,31 @@
+namespace GarroTo.Windows.Models.Types
+{
+    public enum WeatherConditionType
+    {
+        /// <summary>
+        /// Sunny is 0, so an unset value reads as Sunny. ConditionsEnd is 20, one past
+        /// MostlyCloudy, and can serve as a loop bound or count; add new conditions before it.
+        /// </summary>
+        Sunny = 0,
+        Cloudy,
+        Hazy,
+        Fog,
+        Showers,
+        PartlySunnyShowers,
+        Thunderstorms,
+        PartlyCloudyThunderstorms,
+        Rain,
+        Flurries,
+        MostlyCloudyFlurries,
+        Snow,
+        Ice,
+        RainSnow,
+        Hot,
+        Cold,
+        Windy,
+        Clear,
+        MostlyClear,
+        MostlyCloudy,
+        ConditionsEnd
+    }
+}

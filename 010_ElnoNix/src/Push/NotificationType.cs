@@ -1,0 +1,15 @@
+namespace ElnoNix.Push
+{
+    /// <summary>
+    /// Enum of possible notificationTypes.
+    /// </summary>
+    public enum NotificationType
+    {
+        /// <summary>
+        /// None means no notification type applies.
+        /// </summary>
+        None,
+        Tile,
+        Toast,
+    }
+}

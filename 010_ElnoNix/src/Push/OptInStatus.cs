@@ -1,0 +1,15 @@
+namespace ElnoNix.Push
+{
+    /// <summary>
+    /// Starts at NotPrompted until the user answers.
+    /// </summary>
+    public enum OptInStatus
+    {
+        /// User has not been prompted.
+        NotPrompted,
+        /// User has optin to push.
+        OptIn,
+        /// User has optout from push.
+        OptOut,
+    };
+}
