@@ -10,6 +10,7 @@ namespace GarroTo.Windows.Models.Types
         W728X90 = 1,
         W160X600 = 2,
         W250X250 = 3,
-        W480X80 = 4
+        W480X80 = 4,
+        Size480X80 = W480X80
     }
 }

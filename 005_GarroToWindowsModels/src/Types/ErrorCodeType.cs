@@ -15,6 +15,9 @@ namespace GarroTo.Windows.Models.Types
         FailedParsingVideos,
         GpsFailure,
         GpsLocateTimedOut,
-        LocationAlreadyExistsInYourList
+        LocationAlreadyExistsInYourList,
+        GpsError = GpsFailure,
+        GpsTimeout = GpsLocateTimedOut,
+        WeatherDataError = FailedToGetWeatherData
     }
 }

@@ -9,6 +9,8 @@ namespace GarroTo.Windows.Models.Types
         FiveDay = 1,
         TenDay = 2,
         FifteenDay = 3,
-        TwentyFiveDay = 4
+        TwentyFiveDay = 4,
+        Fifteen = FifteenDay,
+        SevenDay = 5
     }
 }

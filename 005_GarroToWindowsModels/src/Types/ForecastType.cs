@@ -6,6 +6,7 @@ namespace GarroTo.Windows.Models.Types
         /// Daily is 0 and therefore the default value.
         /// </summary>
         Daily,
-        Hourly
+        Hourly,
+        NotSet
     }
 }

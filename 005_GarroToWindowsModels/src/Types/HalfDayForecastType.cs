@@ -6,6 +6,9 @@ namespace GarroTo.Windows.Models.Types
         /// Day is 0, so an unset half-day value means Day.
         /// </summary>
         Day,
-        Night
+        Night,
+        Daytime = Day,
+        Nighttime = Night,
+        WeatherAlarmHeadline
     }
 }

@@ -9,6 +9,9 @@ namespace GarroTo.Windows.Models.Types
         Information,
         Warning,
         Error,
-        Critical
+        Critical,
+        Debug = Verbose,
+        Info = Information,
+        Normal = Information
     }
 }

@@ -14,5 +14,15 @@ namespace GarroTo.Windows.Models.Types
         JapanRad,
         NwEuroRad,
         NordicRad,
+        // The app's names for the layers above; the server knows a layer by the names above.
+        Radar = L2Radar,
+        Satellite = WorldSat,
+        ChannelVisible = SatConUs,
+        CanadianRadar = CanRad,
+        JapanRadar = JapanRad,
+        EuropeRadar = NwEuroRad,
+        NordicRadar = NordicRad,
+        Wind,
+        PrecipitationType,
     }
 }

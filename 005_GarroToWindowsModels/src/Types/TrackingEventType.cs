@@ -21,5 +21,7 @@ namespace GarroTo.Windows.Models.Types
 		WatchVideo,
         MinuteCastNoPrecipitationIconClicked,
         MinuteCastPrecipitationIconClicked,
+        ImpOneTouch,
+        ImpOneTouchNoRain,
     }
 }

@@ -6,6 +6,9 @@ namespace GarroTo.Windows.Models.Types
         /// Imperial is 0, so an unset value means Imperial.
         /// </summary>
         Imperial = 0,
-        Metric 
+        Metric,
+        // English and Celsius are the callers' names for Imperial and Metric.
+        English = Imperial,
+        Celsius = Metric
     }
 }

@@ -10,6 +10,8 @@ namespace GarroTo.Windows.Models.Types
         Snow,
         Thunderstorm,
         WindSpeed,
-        WindGust
+        WindGust,
+        WindGusts = WindGust,
+        HardFreeze
     }
 }

@@ -26,6 +26,16 @@ namespace GarroTo.Windows.Models.Types
         Clear,
         MostlyClear,
         MostlyCloudy,
-        ConditionsEnd
+        ConditionsEnd,
+        // The names that MainViewModel maps weather codes to, for the conditions above.
+        Default = ConditionsEnd,
+        PC = MostlyClear,
+        Clouds = MostlyCloudy,
+        Haze = Hazy,
+        Thunderstorm = Thunderstorms,
+        MostlyCloudyThunderstorm = PartlyCloudyThunderstorms,
+        Sleet = Ice,
+        ICE = RainSnow,
+        ClearNight = Clear
     }
 }

@@ -8,6 +8,12 @@ namespace GarroTo.Windows.Models.Types
         /// </summary>
         Imperial = 0,
         Metric = 1,
-        Default = 2
+        Default = 2,
+        // The callers' names for the same three choices: System, All and Both mean "the app's
+        // setting" (Default); Inches means Imperial.
+        System = Default,
+        All = Default,
+        Both = Default,
+        Inches = Imperial
     }
 }

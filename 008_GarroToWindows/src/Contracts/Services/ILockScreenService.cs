@@ -10,5 +10,6 @@ namespace GarroTo.Windows.Contracts.Services
     {
         Task<bool> HasLockScreenAccess();
         void Update(LocationModel location);
+        void ResetPeriodicAgent();
     }
 }

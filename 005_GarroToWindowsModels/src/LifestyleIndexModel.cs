@@ -1,0 +1,12 @@
+namespace GarroTo.Windows.Models
+{
+    public class LifestyleIndexModel
+    {
+        public int ID { get; set; }
+        public string Name { get; set; }
+        public double? Value { get; set; }
+        public string Category { get; set; }
+        public int CategoryValue { get; set; }
+        public string Text { get; set; }
+    }
+}
