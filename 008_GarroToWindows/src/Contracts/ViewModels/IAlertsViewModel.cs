@@ -1,0 +1,6 @@
+namespace GarroTo.Windows.Contracts.ViewModels
+{
+    public interface IAlertsViewModel
+    {
+    }
+}

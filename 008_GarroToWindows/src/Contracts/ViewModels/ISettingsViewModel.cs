@@ -1,0 +1,9 @@
+using GarroTo.Windows.Models;
+
+namespace GarroTo.Windows.Contracts.ViewModels
+{
+    public interface ISettingsViewModel
+    {
+        SettingsModel GetSettings();
+    }
+}

@@ -1,0 +1,6 @@
+namespace GarroTo.Windows.Contracts.Views
+{
+    public interface IMainView
+    {
+    }
+}
