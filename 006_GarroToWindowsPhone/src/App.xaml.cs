@@ -9,7 +9,6 @@ using Microsoft.Phone.Shell;
 using System.Windows;
 using System.Windows.Navigation;
 using System.Diagnostics;
-using GarroTo.Windows.Phone.Controls;
 using GarroTo.Windows.Phone.ViewModels;
 using GarroTo.Windows.Contracts.ViewModels;
 using System.IO.IsolatedStorage;

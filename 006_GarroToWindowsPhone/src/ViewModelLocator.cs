@@ -2,11 +2,10 @@ using GarroTo.Windows.Contracts.Services;
 using GarroTo.Windows.Contracts.ViewModels;
 using GarroTo.Windows.Contracts.Views;
 using GarroTo.Windows.Phone.ViewModels;
-using GarroTo.Windows.Phone.Views;
 using GarroTo.Windows.Services;
 using GarroTo.Windows.Services.Phone;
 using GalaSoft.MvvmLight.Ioc;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 namespace GarroTo.Windows.Phone
 {
@@ -14,7 +13,7 @@ namespace GarroTo.Windows.Phone
    /// This class contains static references to all the view models in the
    /// application and provides an entry point for the bindings.
    /// </summary>
-   public class ViewModelLocator
+   public partial class ViewModelLocator
    {
       #region Constructors (1) 
 
@@ -50,7 +49,7 @@ namespace GarroTo.Windows.Phone
          //////////////////////////////////////////////////////////////////////////
          // Register the Views
          //////////////////////////////////////////////////////////////////////////
-         SimpleIoc.Default.Register<IMainView, MainPage>();
+         RegisterViews();
 
          //////////////////////////////////////////////////////////////////////////
          // Register the view models
@@ -133,6 +132,8 @@ namespace GarroTo.Windows.Phone
       #endregion Public Properties
 
       #region Public Methods (1) 
+
+      static partial void RegisterViews();
 
       public static void Cleanup()
       {

@@ -7,6 +7,7 @@ using System.Windows.Navigation;
 using System.Windows.Threading;
 using GarroTo.Windows.Contracts.Services;
 using GarroTo.Windows.Contracts.ViewModels;
+using GarroTo.Windows.Contracts.Views;
 using GarroTo.Windows.Models;
 using GarroTo.Windows.Models.Types;
 using GarroTo.Windows.Phone.ViewModels;
@@ -17,7 +18,7 @@ using Microsoft.Phone.Tasks;
 
 namespace GarroTo.Windows.Phone.Views
 {
-    public partial class MainPage : PhoneApplicationPage
+    public partial class MainPage : PhoneApplicationPage, IMainView
     {
         private MainViewModel _viewModel;
         private WeatherConditionType _activeWeatherCondition;
