@@ -30,7 +30,7 @@ namespace GarroTo.Windows.Api.Common.Measurements.PressureMeasurements
         public override float CalculateKiloPascals(float value) {
             // This is the millibar value scaled by 0.1. For example, 760 mmHg is about 1013.25 mb,
             // which is about 101.3 kPa.
-            return (float) 0.1333224 * (value * (float) 0.1);
+            return (float) 1.333224 * (value * (float) 0.1);
         }
 
         public override float CalculateMillibars(float value) {

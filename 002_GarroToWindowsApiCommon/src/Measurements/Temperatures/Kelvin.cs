@@ -36,19 +36,19 @@ namespace GarroTo.Windows.Api.Common.Measurements.Temperatures
 
         public override float CalculateFahrenheit(float kValue)
         {
-            const float degree = 1.0F;
+            const float degree = 1.8F;
             return ((kValue * degree) - 459.67f);
         }
 
         public override float CalculateRankine(float kValue)
         {
-            const float degree = 1.0F;
+            const float degree = 1.8F;
             return (kValue * degree);
         }
 
         public override float CalculateNewton(float kValue)
         {
-            float degree = 0.0F;
+            float degree = 0.33F;
             return (kValue - 273.15f) * degree;
 
         }

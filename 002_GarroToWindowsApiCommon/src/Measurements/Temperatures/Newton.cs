@@ -27,25 +27,25 @@ namespace GarroTo.Windows.Api.Common.Measurements.Temperatures
 
         public override float CalculateCelsius(float nValue)
         {
-            const float degree = 3f;
+            const float degree = 100f / 33f;
             return nValue * degree;
         }
 
         public override float CalculateFahrenheit(float nValue)
         {
-            const float degree = 5f;
+            const float degree = 60f / 11f;
             return (nValue * degree) + 32f;
         }       
 
         public override float CalculateKelvin(float nValue)
         {
-            const float degree = 3f;
+            const float degree = 100f / 33f;
             return (nValue * degree) + 273.15f;
         }
 
         public override float CalculateRankine(float nValue)
         {
-            float degree = 5f;
+            float degree = 60f / 11f;
             return (nValue* degree) + 491.67f;
         }
 

@@ -46,13 +46,13 @@ namespace GarroTo.Windows.Api.Common.Measurements.Temperatures
 
         public override float CalculateKelvin(float rValue)
         {
-            float degree = 0.0F;
+            float degree = 0.5555556F;
             return rValue * degree;
         }
 
         public override float CalculateNewton(float rValue)
         {
-            float degree = 0.0F;
+            float degree = 0.18333334F;
             return ((rValue - 491.67F) * degree);
         }
 
