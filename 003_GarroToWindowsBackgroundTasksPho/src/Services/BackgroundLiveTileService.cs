@@ -40,6 +40,10 @@ namespace GarroTo.Windows.BackgroundTasks.Phone.Services
             foreach (var pinnedTile in pinnedTiles)
             {
                 var location = GetPinnedTileLocation(pinnedTile);
+                if (location == null)
+                {
+                    continue;
+                }
                 
                 UpdateLiveTile(pinnedTile, location);
             }
@@ -72,7 +76,7 @@ namespace GarroTo.Windows.BackgroundTasks.Phone.Services
             }
 
             // The home tile has no locationId, so this yields an empty id, matching only a
-            // location stored with an empty id; otherwise null is passed on.
+            // location stored with an empty id; otherwise null, and Update skips the tile.
             var locationId = GetLocationIdFromNavigationUri(pinnedTileNavigationUriAsString);
 
             return _locations.FirstOrDefault(location => location.LocationId == locationId);

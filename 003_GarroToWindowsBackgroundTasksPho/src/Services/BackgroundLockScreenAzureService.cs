@@ -85,13 +85,6 @@ namespace GarroTo.Windows.BackgroundTasks.Phone.Services
 
         public void SetHomeLocation(LocationModel homeLocation)
         {
-            // Only a Home or Current location is accepted. Any other leaves the previous location
-            // in place, or null if none was set.
-            if (!homeLocation.LocationType.HasFlag(LocationType.Home) && !homeLocation.LocationType.HasFlag(LocationType.Current))
-            {
-                return;
-            }
-
             _homeLocation = homeLocation;
         }
 
