@@ -59,29 +59,35 @@ namespace GarroTo.Windows.BackgroundTasks.Phone
             // null and later steps fall back to saved locations.
             if (Settings.IsGpsEnabled && Settings.IsFollowMeEnabled)
             {
-                CancellationTokenSource cts = new CancellationTokenSource();
-                CancellationToken token = cts.Token;
-
-                var geolocator = new Geolocator();
-
-                // The token is never cancelled, so this waits as long as the geolocator takes; a
-                // failure here escapes before any tile update.
-                Geoposition geoposition = await geolocator.GetGeopositionAsync().AsTask(token);
-
-                var latitude = geoposition.Coordinate.Latitude;
-
-                var longitude = geoposition.Coordinate.Longitude;
-
-                var locationDataService = new LocationDataService();
-                locationDataService.SetLanguageCode(Settings.Language.IsoCode);
-                var locationsByLatLon = await locationDataService.GetLocationsByLatLon(latitude, longitude);
-                // Zero or several matches both yield null, so only an unambiguous reverse lookup
-                // becomes the GPS location.
-                currentGpsLocation = locationsByLatLon.Count == 1 ? locationsByLatLon[0] : null;
-                if (currentGpsLocation != null)
+                // A failed fix or lookup leaves currentGpsLocation null, so the saved locations are used.
+                try
                 {
-                    // Or-ing keeps any flags the returned location already had.
-                    currentGpsLocation.LocationType |= LocationType.CurrentGpsLocation;
+                    CancellationTokenSource cts = new CancellationTokenSource();
+                    CancellationToken token = cts.Token;
+
+                    var geolocator = new Geolocator();
+
+                    // The token is never cancelled, so this waits as long as the geolocator takes.
+                    Geoposition geoposition = await geolocator.GetGeopositionAsync().AsTask(token);
+
+                    var latitude = geoposition.Coordinate.Latitude;
+
+                    var longitude = geoposition.Coordinate.Longitude;
+
+                    var locationDataService = new LocationDataService();
+                    locationDataService.SetLanguageCode(Settings.Language.IsoCode);
+                    var locationsByLatLon = await locationDataService.GetLocationsByLatLon(latitude, longitude);
+                    // Zero or several matches both yield null, so only an unambiguous reverse lookup
+                    // becomes the GPS location.
+                    currentGpsLocation = locationsByLatLon.Count == 1 ? locationsByLatLon[0] : null;
+                    if (currentGpsLocation != null)
+                    {
+                        // Or-ing keeps any flags the returned location already had.
+                        currentGpsLocation.LocationType |= LocationType.CurrentGpsLocation;
+                    }
+                }
+                catch (Exception)
+                {
                 }
             }
             
