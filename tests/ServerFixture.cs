@@ -10,6 +10,12 @@ namespace GarroTo.Tests
     public class ServerFixture
     {
         public static readonly string Url = StubServer.StartAsProxy();
+
+        // A static field is set on its first use, not when xunit creates the fixture.
+        public ServerFixture()
+        {
+            Assert.NotNull(Url);
+        }
     }
 
     [CollectionDefinition("server")]

@@ -276,13 +276,16 @@ namespace GarroTo.Windows.Services
             var halfDayModel = new ObservableCollection<HalfDayForecastModel>();
             try
             {
-                // Any request other than OneDay, including the SevenDay default, asks for the
-                // five-day query.
+                // OneDay and FifteenDay ask for their own length. Any other request, including
+                // the SevenDay default, asks for the five-day query.
                 var forecastType = DailyForecastQuery.FiveDay;
                 switch (forecastQuery)
                 {
                     case ForecastQueryDays.OneDay:
                         forecastType = DailyForecastQuery.OneDay;
+                        break;
+                    case ForecastQueryDays.FifteenDay:
+                        forecastType = DailyForecastQuery.FifteenDay;
                         break;
                     default:
                         forecastType = DailyForecastQuery.FiveDay;
@@ -603,9 +606,9 @@ namespace GarroTo.Windows.Services
                 if (metric != WeatherUnitTypes.System)
                     isMetric = metric == WeatherUnitTypes.Metric;
 
-                // Hourly data is not cached, so every call makes a fresh 48-hour request in the
+                // Hourly data is not cached, so every call makes a fresh 72-hour request in the
                 // resolved units.
-                var hourlyForecasts = await WxServiceProvider.GetHourlyForecasts(locationId, HourlyForecastQuery.FortyEightHour, isMetric);
+                var hourlyForecasts = await WxServiceProvider.GetHourlyForecasts(locationId, HourlyForecastQuery.SeventyTwoHour, isMetric);
 
                 if (hourlyForecasts != null)
                 {

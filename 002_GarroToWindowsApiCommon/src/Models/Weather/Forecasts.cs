@@ -16,11 +16,10 @@ namespace GarroTo.Windows.Api.Models.Weather.Forecasts
     }
 
     /// <summary>
-    /// The number of hours an hourly forecast asks for; the value gives the path, e.g. "48hour".
+    /// The number of hours an hourly forecast asks for; the value gives the path, e.g. "72hour".
     /// </summary>
     public enum HourlyForecastQuery
     {
-        FortyEightHour = 48,
         SeventyTwoHour = 72
     }
 
