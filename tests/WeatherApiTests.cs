@@ -96,6 +96,22 @@ namespace GarroTo.Tests
         }
 
         [Fact]
+        public async Task ForecastAlarmsAreTheSameInMetricAndImperialForTheFirstFourDays()
+        {
+            var metricService = new WeatherDataService();
+            metricService.SetUnitsFlag(true);
+            var metric = await metricService.GetHalfDayForecastsAsync("349727", ForecastQueryDays.Fifteen, false, true, WeatherUnitTypes.All);
+            var imperial = await new WeatherDataService().GetHalfDayForecastsAsync("349727", ForecastQueryDays.Fifteen, false, true, WeatherUnitTypes.All);
+
+            Assert.Equal(imperial.Select(f => string.Join(",", f.Alarms)), metric.Select(f => string.Join(",", f.Alarms)));
+            Assert.True(metric[0].HasWeatherAlarmSnow);
+            Assert.True(metric[0].HasWeatherAlarmNonWind);
+            // Day 7 snows as much as day 1, but only the first four days are checked.
+            Assert.Equal(metric[0].PrecipationAmountSnow, metric[12].PrecipationAmountSnow, 0.2);
+            Assert.Empty(metric[12].Alarms);
+        }
+
+        [Fact]
         public async Task HourlyForSeventyTwoHours()
         {
             var service = new WeatherDataService();

@@ -172,7 +172,7 @@ namespace GarroTo.Stubs.Servers
         private static JObject Measure(double metric, string kind, bool isMetric)
         {
             if (isMetric)
-                return new JObject { ["Value"] = metric, ["Unit"] = new Dictionary<string, string> { { "temp", "C" }, { "speed", "km/h" }, { "distance", "km" }, { "pressure", "mb" }, { "rain", "mm" }, { "snow", "cm" }, { "ice", "mm" } }[kind] };
+                return new JObject { ["Value"] = metric, ["Unit"] = new Dictionary<string, string> { { "temp", "C" }, { "speed", "km/h" }, { "distance", "km" }, { "pressure", "mb" }, { "rain", "mm" }, { "snow", "cm" }, { "ice", "cm" } }[kind] };
             var v = (float)metric;
             switch (kind)
             {
@@ -180,7 +180,8 @@ namespace GarroTo.Stubs.Servers
                 case "speed": return Imperial(KilometersPerHour.GetInstance().CalculateMilesPerHour(v), 1, "mi/h");
                 case "distance": return Imperial(Kilometer.GetInstance().CalculateMiles(v), 1, "mi");
                 case "pressure": return Imperial(Millibars.GetInstance().CalculateMercuryInches(v), 2, "inHg");
-                case "snow": return Imperial(Centimeter.GetInstance().CalculateInches(v), 2, "in");
+                case "snow":
+                case "ice": return Imperial(Centimeter.GetInstance().CalculateInches(v), 2, "in");
                 default: return Imperial(Millimeter.GetInstance().CalculateInches(v), 2, "in");
             }
         }
