@@ -2,7 +2,7 @@
 // lockscreen-tiles.example, lockscreen.example): GET
 // /w8api/phone8livetile/{language}/{kind}/{locationId}/{country}/{admin}/{name}/{isMetric}
 // answers a blank JPEG of the size the kind names (the Start screen's tile sizes, or the
-// 480x800 lock screen); an unknown kind is not found.
+// 480x800 lock screen) for a location of data.json; an unknown kind or location is not found.
 using System.Collections.Generic;
 using GarroTo.Stubs;
 using Microsoft.AspNetCore.Builder;
@@ -24,11 +24,11 @@ namespace GarroTo.Stubs.Servers
 
         static partial void MapImages(WebApplication app)
         {
-            app.MapGet("/w8api/phone8livetile/{language}/{kind}/{locationId}/{country}/{admin}/{name}/{isMetric}", (string kind) =>
+            app.MapGet("/w8api/phone8livetile/{language}/{kind}/{locationId}/{country}/{admin}/{name}/{isMetric}", (string kind, string locationId) =>
             {
                 int[] size;
                 // The "tb" kinds are the same tiles in the tall font of OS 8.10.
-                if (!ImageSizes.TryGetValue(kind.EndsWith("tb") ? kind.Substring(0, kind.Length - 2) : kind, out size))
+                if (!ImageSizes.TryGetValue(kind.EndsWith("tb") ? kind.Substring(0, kind.Length - 2) : kind, out size) || FindLocation(locationId) == null)
                 {
                     return Results.NotFound();
                 }
