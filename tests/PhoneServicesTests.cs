@@ -36,6 +36,7 @@ namespace GarroTo.Tests
             Messenger.Default.Unregister(this);
             Environment.SetEnvironmentVariable("GARROTO_LOCKSCREEN_ACCESS", null);
             Environment.SetEnvironmentVariable("GARROTO_MESSAGEBOX", null);
+            Environment.SetEnvironmentVariable("GARROTO_GPS", null);
         }
 
         private ILiveTileService LiveTiles(UnitsType units)
@@ -85,6 +86,30 @@ namespace GarroTo.Tests
             Assert.Null(primary.BackContent);
             secondary = (FlipTileData)Phone.Tile("/Views/MainPage.xaml?locationId=347810").Data;
             Assert.Equal("isostore:/Shared/ShellContent/347810_large.jpg", secondary.WideBackgroundImage.OriginalString);
+        }
+
+        /// <summary>
+        /// With GPS and follow-me on, the primary tile shows the place the phone is at; with no fix,
+        /// the primary tile is left as it was and the other tiles are still updated.
+        /// </summary>
+        [Fact]
+        public void UpdateFollowsThePhonesPositionWhenItHasOne()
+        {
+            var service = new LiveTileService();
+            Messenger.Default.Send(new SettingsLoadedMessage { Settings = new SettingsModel { IsGpsEnabled = true, IsFollowMeEnabled = true } });
+            Messenger.Default.Send(new LocationsLoadedMessage { Locations = new ObservableCollection<LocationModel> { _other } });
+            service.PinTile(_other, false);
+            Phone.Tile("/").Update(new FlipTileData { Title = "as it was" });
+
+            service.Update(true);
+
+            Assert.True(Phone.WaitFor(() => ((FlipTileData)Phone.Tile("/Views/MainPage.xaml?locationId=347810").Data).BackgroundImage.OriginalString.Contains("/347810/US/CO/Denver/False")));
+            Assert.Equal("as it was", Phone.Tile("/").Data.Title);
+
+            Environment.SetEnvironmentVariable("GARROTO_GPS", "40.71,-74.0");
+            service.Update(true);
+
+            Assert.True(Phone.WaitFor(() => ((FlipTileData)Phone.Tile("/").Data).BackgroundImage.OriginalString.Contains("/349727/US/NY/New York/False")));
         }
 
         [Fact]

@@ -145,11 +145,11 @@ namespace GarroTo.Windows.Services.Phone
             {
                 return;
             }
-            // One failing tile, for example a GPS lookup error, stops the rest of the loop,
-            // because the catch wraps the whole loop.
-            try
+            // A failing tile, for example on a GPS lookup error, is skipped; the others are still
+            // updated.
+            foreach (var pinnedTile in aPinnedTiles)
             {
-                foreach (var pinnedTile in aPinnedTiles)
+                try
                 {
                     var aLocation = await GetPinnedTileLocation(pinnedTile);
                     if (aLocation == null)
@@ -165,10 +165,10 @@ namespace GarroTo.Windows.Services.Phone
                         UpdateDeadTile(pinnedTile, aLocation);
                     }
                 }
-            }
-            catch (Exception)
-            {
-                /* No big deal, we have enough updating happening. */
+                catch (Exception)
+                {
+                    /* No big deal, we have enough updating happening. */
+                }
             }
         }
 
