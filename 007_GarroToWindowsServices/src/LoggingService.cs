@@ -2,7 +2,6 @@ using System;
 using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Text;
-using GarroTo.Windows.Contracts.Repositories;
 using GarroTo.Windows.Contracts.Services;
 using GarroTo.Windows.Messages;
 using GarroTo.Windows.Models;
@@ -22,9 +21,7 @@ namespace GarroTo.Windows.Services
 
         public LoggingService()
         {
-            // Logging starts disabled and nothing in this class enables it, so the buffer stays
-            // null.
-            _isEnabled = false;
+            _isEnabled = true;
         }
 
         public void Initialize()
@@ -36,8 +33,7 @@ namespace GarroTo.Windows.Services
             try
             {
                 var sb = new StringBuilder();
-                // The format prints the day of month twice and uses a 12-hour clock without AM/PM.
-                sb.Append(DateTime.Now.ToString("yyyy-M-d dd hh:mm:ss", CultureInfo.InvariantCulture) + ": ");
+                sb.Append(DateTime.Now.ToString("yyyy-M-d HH:mm:ss", CultureInfo.InvariantCulture) + ": ");
                 sb.Append(level + ": ");
                 sb.Append(message);
                 
@@ -56,7 +52,6 @@ namespace GarroTo.Windows.Services
                     }
                 }
 
-                // Sent even when logging is disabled, in which case the buffer is null.
                 Messenger.Default.Send(new LogBufferChangedMessage { LogBuffer = _buffer });
             }
             catch (Exception)

@@ -3,6 +3,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
+using System.Reflection;
 using System.Threading.Tasks;
 using System.Xml.Linq;
 using GarroTo.Windows.Contracts.Services;
@@ -37,9 +38,10 @@ namespace GarroTo.Windows.Services
             MapDefinition result = null;
 
             var httpClient = new HttpClient();
-            // The enum value is formatted by name into the p query parameter, so renaming a
-            // MapTileLayerType member changes the requested layer.
-            var frameUrl = new Uri(string.Format(MapTileService.CaltetoTileFrameXmlUrl, awxMapTileType));
+            // The layer's first declared name goes into the p query parameter: it is the name the
+            // server knows, and the app's names (Radar, ...) are aliases of the same values.
+            var layerName = typeof(MapTileLayerType).GetFields(BindingFlags.Public | BindingFlags.Static).First(f => awxMapTileType.Equals(f.GetValue(null))).Name;
+            var frameUrl = new Uri(string.Format(MapTileService.CaltetoTileFrameXmlUrl, layerName));
             try
             {
                 var awxResponse = await httpClient.GetAsync(frameUrl);
