@@ -10,6 +10,10 @@ namespace GarroTo.Tests
     public class ServerFixture
     {
         public static readonly string Url = StubServer.StartAsProxy();
+
+        // An explicit static constructor makes Url's initializer run when xunit creates the
+        // fixture, not at the first read of Url.
+        static ServerFixture() { }
     }
 
     [CollectionDefinition("server")]
