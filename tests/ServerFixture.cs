@@ -11,9 +11,11 @@ namespace GarroTo.Tests
     {
         public static readonly string Url = StubServer.StartAsProxy();
 
-        // An explicit static constructor makes Url's initializer run when xunit creates the
-        // fixture, not at the first read of Url.
-        static ServerFixture() { }
+        // A static field is set on its first use, not when xunit creates the fixture.
+        public ServerFixture()
+        {
+            Assert.NotNull(Url);
+        }
     }
 
     [CollectionDefinition("server")]
