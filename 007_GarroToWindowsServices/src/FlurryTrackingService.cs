@@ -11,6 +11,9 @@ using GalaSoft.MvvmLight.Messaging;
 
 namespace GarroTo.Windows.Services
 {
+    // Here GarroTo.Windows.Api, the weather API's namespace, would hide Flurry's Api.
+    using Api = FlurryWP8SDK.Api;
+
     public class FlurryTrackingService : ITrackingService
     {
         //Flurry API Key
