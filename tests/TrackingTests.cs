@@ -36,7 +36,8 @@ namespace GarroTo.Tests
             var settings = new SettingsModel { PartnerCode = "P1", UnitType = UnitsType.Metric };
             Messenger.Default.Send(new SettingsLoadedMessage { Settings = settings });
 
-            var logged = Api.Events.Skip(events).ToList();
+            // The last three: a service left registered by another test would log them too.
+            var logged = Api.Events.Skip(events).TakeLast(3).ToList();
             Assert.All(logged, e => Assert.Equal("Settings", e.Key));
             Assert.Equal(new[] { "Partner=P1", "Language=en-us", "Units Type=Metric" },
                 logged.Select(e => e.Value.Single().Name + "=" + e.Value.Single().Value));
