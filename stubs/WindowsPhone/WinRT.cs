@@ -161,21 +161,25 @@ namespace Windows.Phone.System.UserProfile
 
     /// <summary>
     /// GARROTO_LOCKSCREEN_ACCESS: "Granted" when the user has made this app the lock screen's
-    /// provider, "Allow" when the user grants it on request; else the request is denied.
+    /// provider, "Allow" when the user grants it on request (it is then "Granted"); else the
+    /// request is denied.
     /// </summary>
     public static class LockScreenManager
     {
-        private static bool _granted;
+        private const string Access = "GARROTO_LOCKSCREEN_ACCESS";
 
         public static bool IsProvidedByCurrentApplication
         {
-            get { return _granted || Environment.GetEnvironmentVariable("GARROTO_LOCKSCREEN_ACCESS") == "Granted"; }
+            get { return Environment.GetEnvironmentVariable(Access) == "Granted"; }
         }
 
         public static IAsyncOperation<LockScreenRequestResult> RequestAccessAsync()
         {
-            _granted = IsProvidedByCurrentApplication || Environment.GetEnvironmentVariable("GARROTO_LOCKSCREEN_ACCESS") == "Allow";
-            return new AsyncOperation<LockScreenRequestResult>(Task.FromResult(_granted ? LockScreenRequestResult.Granted : LockScreenRequestResult.Denied));
+            if (Environment.GetEnvironmentVariable(Access) == "Allow")
+            {
+                Environment.SetEnvironmentVariable(Access, "Granted");
+            }
+            return new AsyncOperation<LockScreenRequestResult>(Task.FromResult(IsProvidedByCurrentApplication ? LockScreenRequestResult.Granted : LockScreenRequestResult.Denied));
         }
     }
 
