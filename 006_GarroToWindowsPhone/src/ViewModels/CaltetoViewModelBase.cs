@@ -21,7 +21,6 @@ using System.Runtime.Serialization;
 using Microsoft.Phone.Net.NetworkInformation;
 using Windows.ApplicationModel;
 using Windows.Devices.Geolocation;
-using Windows.UI.Core;
 using System.Threading;
 
 namespace GarroTo.Windows.Phone.ViewModels

@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Threading;
 using System.Threading.Tasks;
-using GarroTo.Windows.Banners;
 using GarroTo.Windows.Contracts.Services;
 using GarroTo.Windows.Contracts.ViewModels;
 using GarroTo.Windows.Localization.Phone;
