@@ -44,8 +44,7 @@ namespace GarroTo.Windows.Services
         }
 
         /// <summary>
-        /// Static because it only touches the shared PushManager; the message sent from
-        /// RegisterChannelUriWithService also lands here and triggers a second registration update.
+        /// Static because it only touches the shared PushManager.
         /// </summary>
         private static void OnIsToastEnabledMessageReceived(IsToastEnabledMessage isToastEnabledMessage)
         {
@@ -81,8 +80,6 @@ namespace GarroTo.Windows.Services
             // Types, opt-in and tags must all be set before this call, since the update sends the
             // current PushManager state.
             PushManager.Shared.UpdateRegistration();  // Should occur after methods
-
-            Messenger.Default.Send(new IsToastEnabledMessage() { IsToastEnabled = true});
         }
 
         public void UnregisterChannelUriWithService()

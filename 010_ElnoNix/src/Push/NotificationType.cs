@@ -11,5 +11,9 @@ namespace ElnoNix.Push
         None,
         Tile,
         Toast,
+        /// <summary>
+        /// Push itself, a bit of its own beside the types it carries.
+        /// </summary>
+        Push = 4,
     }
 }

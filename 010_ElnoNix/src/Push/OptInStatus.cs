@@ -11,5 +11,8 @@ namespace ElnoNix.Push
         OptIn,
         /// User has optout from push.
         OptOut,
+        /// The same answers under the names the app uses.
+        OptedIn = OptIn,
+        OptedOut = OptOut,
     };
 }
