@@ -103,17 +103,25 @@ namespace ElnoNix.Push
             this.observers.Add(observer);
         }
 
+        // The app's thread and the registration worker both read and write these, so one lock
+        // covers each access and save.
         private static T Get<T>(string key)
         {
             IsolatedStorageSettings settings = IsolatedStorageSettings.ApplicationSettings;
-            return settings.Contains(key) ? (T)settings[key] : default(T);
+            lock (settings)
+            {
+                return settings.Contains(key) ? (T)settings[key] : default(T);
+            }
         }
 
         private static void Set(string key, object value)
         {
             IsolatedStorageSettings settings = IsolatedStorageSettings.ApplicationSettings;
-            settings[key] = value;
-            settings.Save();
+            lock (settings)
+            {
+                settings[key] = value;
+                settings.Save();
+            }
         }
     }
 }
