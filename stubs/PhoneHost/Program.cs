@@ -82,7 +82,7 @@ namespace GarroTo.Stubs.PhoneHost
                 object instance = null;
                 try { instance = SimpleIoc.Default.GetInstance(contract); }
                 catch (Exception) { }
-                Console.WriteLine("  " + contract.Name + " -> " + (instance == null ? "(not registered: the UI layer is not built)" : instance.GetType().Name));
+                Console.WriteLine("  " + contract.Name + " -> " + (instance == null ? "(not registered)" : instance.GetType().Name));
             }
 
             var locator = (ViewModelLocator)Application.Current.Resources["Locator"];
@@ -100,6 +100,8 @@ namespace GarroTo.Stubs.PhoneHost
             var active = locator.LocationViewModel.ActiveLocation;
             Console.WriteLine("Active location: " + (active == null ? "none" : active.LocationId + " " + active.DisplayName));
             Console.WriteLine("Tracking sessions: " + FlurryWP8SDK.Api.Sessions.Count + ", events: " + string.Join(", ", FlurryWP8SDK.Api.Events.Select(e => e.Key)));
+            Console.WriteLine("Push: toast " + ElnoNix.Push.PushManager.Shared.ToastEnabled + ", registrations held by the push service: "
+                + string.Join("; ", StubServer.PushRegistrations.Select(r => r.Key + " " + string.Join(",", r.Value.Tags ?? new System.Collections.Generic.List<string>()))));
             Console.WriteLine("Frame: " + App.RootFrame.CurrentSource);
             PrintTiles();
         }

@@ -53,6 +53,11 @@ namespace System.IO.IsolatedStorage
             _settings.Add(key, value);
         }
 
+        public void Clear()
+        {
+            _settings.Clear();
+        }
+
         public void Save()
         {
             var types = _settings.Values.Where(value => value != null).Select(value => value.GetType()).Distinct().ToList();

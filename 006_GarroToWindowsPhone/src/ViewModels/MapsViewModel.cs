@@ -173,11 +173,11 @@ namespace GarroTo.Windows.Phone.ViewModels
                 switch (value.ToString())
                 {
                     case "Radar":
-                        this.MapTileLayer = _supportedRadarMapTileLayerType;
+                        value = _supportedRadarMapTileLayerType;
                         break;
 
                     case "Satellite":
-                        this.MapTileLayer = _supportedSatelliteMapTileLayerType;
+                        value = _supportedSatelliteMapTileLayerType;
                         break;
 
                     default:
