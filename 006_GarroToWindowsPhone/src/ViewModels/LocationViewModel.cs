@@ -272,13 +272,13 @@ namespace GarroTo.Windows.Phone.ViewModels
         private void OnLocationsLoadedMessageReceived(LocationsLoadedMessage locationsLoadedMessage)
         {
             _savedLocations = locationsLoadedMessage.Locations;
-            // Without follow-me, the first saved place, which is home, becomes active. With
-            // follow-me on, the GPS result chooses the place instead.
-            if (Settings.IsFollowMeEnabled == false && SavedLocations.Count > 0)
+            // Without follow-me, the first saved place, which is home, becomes active unless a
+            // saved place already is. With follow-me on, the GPS result chooses the place instead.
+            if (Settings.IsFollowMeEnabled == false && SavedLocations.Count > 0 && !SavedLocations.Contains(ActiveLocation))
             {
                 SetActiveLocation(0);
             }
-            else if (_isDefaultLaunch && Settings.IsGpsEnabled == false && SavedLocations.Count > 0)
+            else if (_isDefaultLaunch && Settings.IsGpsEnabled == false && SavedLocations.Count > 0 && !SavedLocations.Contains(ActiveLocation))
             {
                 SetActiveLocation(0);
             }
@@ -556,6 +556,10 @@ namespace GarroTo.Windows.Phone.ViewModels
                     // before this loop, but a drop mid-loop would make the next line throw, and
                     // the catch below handles it.
                     var updatedLocation = await GetWeatherForLocation(location);
+                    // Another broadcast may have moved or removed the entry during the await, so it
+                    // is replaced where it is now; a removed entry ends this pass.
+                    position = _savedLocations.IndexOf(location);
+                    if (position < 0) break;
                     _savedLocations.RemoveAt(position);
                     updatedLocation.LocationType = location.LocationType;
                     _savedLocations.Insert(position, updatedLocation);

@@ -1,0 +1,178 @@
+using System;
+using System.IO.IsolatedStorage;
+using System.Linq;
+using GalaSoft.MvvmLight.Ioc;
+using GalaSoft.MvvmLight.Messaging;
+using GarroTo.Windows.Messages;
+using GarroTo.Windows.Models;
+using GarroTo.Windows.Models.Types;
+using GarroTo.Windows.Phone;
+using Xunit;
+
+namespace GarroTo.Tests
+{
+    /// <summary>The app's jobs around locations, run from its start: the EULA, search, GPS and follow-me, the saved list.</summary>
+    [Collection("server")]
+    public class JobsLocationsTests : IDisposable
+    {
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("GARROTO_GPS", null);
+            Environment.SetEnvironmentVariable("GARROTO_MESSAGEBOX", null);
+            Environment.SetEnvironmentVariable("GARROTO_NETWORK", null);
+        }
+
+        /// <summary>A restart of the app, once the UI thread has done what it was doing.</summary>
+        private static ViewModelLocator Restart()
+        {
+            AppHost.OnUiThread(() =>
+            {
+                SimpleIoc.Default.Reset();
+                Messenger.Reset();
+            });
+            return AppHost.Start();
+        }
+
+        /// <summary>New York as home, found earlier by the GPS: the app keeps the fix's raw position with it.</summary>
+        private static LocationModel GpsHome()
+        {
+            var home = AppHost.Location("349727", LocationType.Home | LocationType.Gps);
+            home.LatitudeRaw = "40.7128";
+            home.LongitudeRaw = "-74.006";
+            return home;
+        }
+
+        /// <summary>Reads the view models' state on the UI thread, where the app changes it.</summary>
+        private static T Ui<T>(Func<T> read)
+        {
+            var value = default(T);
+            AppHost.OnUiThread(() => value = read());
+            return value;
+        }
+
+        private static object Stored(string key)
+        {
+            var settings = IsolatedStorageSettings.ApplicationSettings;
+            return Ui(() => settings.Contains(key) ? settings[key] : null);
+        }
+
+        [Fact]
+        public void FirstRunAcceptingTheEulaIsSavedAndGoesOnToAddALocation()
+        {
+            AppHost.Clean();
+            IsolatedStorageSettings.ApplicationSettings["IsEulaAgreed"] = false;
+            var locator = AppHost.Start();
+            Assert.False(locator.SettingsViewModel.Settings.IsEulaAgreed);
+
+            AppHost.OnUiThread(() => locator.SettingsViewModel.EulaAgreeButtonClicked.Execute(true));
+
+            Assert.Equal("/Views/AddLocation.xaml", App.RootFrame.CurrentSource.ToString());
+            Assert.True(Restart().SettingsViewModel.Settings.IsEulaAgreed);
+        }
+
+        [Fact]
+        public void SearchSuggestsAsTypedAndTheChosenCityIsSavedAndActive()
+        {
+            AppHost.Clean();
+            var locator = AppHost.Start();
+            var locations = locator.LocationViewModel;
+
+            AppHost.OnUiThread(() => { var _ = locations.SuggestionsRequested("Den"); });
+            Assert.True(Phone.WaitFor(() => locations.LastCities.Count == 1));
+            Assert.Equal("347810", locations.LastCities[0].LocationId);
+
+            AppHost.OnUiThread(() => locations.SuggestedResultChosen(locations.LastCities[0]));
+
+            Assert.True(Phone.WaitFor(() => locations.ActiveLocation != null && locations.ActiveLocation.LocationId == "347810" && locations.LastCities.Count == 0));
+            Assert.Equal("/Views/MainPage.xaml", App.RootFrame.CurrentSource.ToString());
+            var restarted = Restart().LocationViewModel;
+            Assert.True(Phone.WaitFor(() => restarted.ActiveLocation != null));
+            var saved = Ui(() => restarted.SavedLocations.Single());
+            Assert.Equal("347810", saved.LocationId);
+            Assert.True(saved.LocationType.HasFlag(LocationType.Home));
+            Assert.Equal("39.7392", saved.Latitude);
+        }
+
+        [Fact]
+        public void FollowMeShowsTheNearestPlaceAndLocateMeSavesIt()
+        {
+            AppHost.Clean(GpsHome());
+            IsolatedStorageSettings.ApplicationSettings["IsGpsEnabled"] = true;
+            IsolatedStorageSettings.ApplicationSettings["IsFollowMeEnabled"] = true;
+            Environment.SetEnvironmentVariable("GARROTO_GPS", "39.74,-104.99");
+            var locations = AppHost.Start().LocationViewModel;
+
+            Assert.True(Phone.WaitFor(() => locations.ActiveLocation.LocationId == "347810"));
+            Assert.True(locations.ActiveLocation.LocationType.HasFlag(LocationType.Gps));
+            Assert.Single(Ui(() => locations.SavedLocations.ToList()));
+
+            AppHost.OnUiThread(() => locations.OnLocateMeGpsCommand.Execute(null));
+
+            Assert.True(Phone.WaitFor(() => 2.Equals(Stored("NumberOfLocations"))));
+            Assert.Equal("347810", Stored("location1.LocationId"));
+            Assert.Equal("347810", locations.ActiveLocation.LocationId);
+        }
+
+        [Fact]
+        public void ManageLocationsShowsWeatherAndActivatesRenamesDeletesAndSetsHome()
+        {
+            AppHost.Clean(AppHost.Location("349727", LocationType.Home), AppHost.Location("347810"), AppHost.Location("623"));
+            Environment.SetEnvironmentVariable("GARROTO_MESSAGEBOX", "OK");
+            var locator = AppHost.Start();
+            var locations = locator.LocationViewModel;
+            AppHost.OnUiThread(() => locations.Initialize());
+
+            Assert.True(Phone.WaitFor(() => locations.SavedLocations.All(l => !string.IsNullOrEmpty(l.CurrentConditionTemp)) && !locations.IsLoading));
+            Assert.Equal(new[] { true, false, false }, Ui(() => locations.SavedLocations.Select(l => l.HasAlerts).ToArray()));
+
+            AppHost.OnUiThread(() => locations.OnLocationTappedCommand.Execute(locations.SavedLocations[1]));
+            Assert.True(Phone.WaitFor(() => locations.ActiveLocation.LocationId == "347810"));
+
+            AppHost.OnUiThread(() => locations.OnLocationSelectedCommand.Execute("347810"));
+            AppHost.OnUiThread(() => locations.OnSetNicknameCommand.Execute("Mile High"));
+            Assert.Equal("Mile High", Stored("location1.Nickname"));
+            Assert.Equal("347810", locations.ActiveLocation.LocationId);
+
+            AppHost.OnUiThread(() => locations.OnLocationSelectedCommand.Execute("623"));
+            AppHost.OnUiThread(() => locations.OnSetHomeLocationCommand.Execute(null));
+            Assert.Equal("623", Ui(() => locations.SavedLocations[0].LocationId));
+            Assert.Equal("623", Stored("location0.LocationId"));
+            Assert.True(((LocationType)Stored("location0.LocationType")).HasFlag(LocationType.Home));
+
+            AppHost.OnUiThread(() => locations.OnLocationSelectedCommand.Execute("349727"));
+            AppHost.OnUiThread(() => locations.OnDeleteSelectedCommand.Execute(null));
+            Assert.Equal(2, Stored("NumberOfLocations"));
+            Assert.Equal("/Views/MyLocations.xaml", App.RootFrame.CurrentSource.ToString());
+
+            var restarted = Restart().LocationViewModel;
+            Assert.True(Phone.WaitFor(() => restarted.ActiveLocation != null));
+            Assert.Equal(new[] { "623:Lyon", "347810:Mile High" }, Ui(() => restarted.SavedLocations.Select(l => l.LocationId + ":" + l.Nickname).ToArray()));
+        }
+
+        [Fact]
+        public void ADeleteWhileTheListsWeatherLoadsStaysDeleted()
+        {
+            AppHost.Clean(AppHost.Location("349727", LocationType.Home), AppHost.Location("347810"), AppHost.Location("623"));
+            Environment.SetEnvironmentVariable("GARROTO_MESSAGEBOX", "OK");
+            var locations = AppHost.Start().LocationViewModel;
+            AppHost.OnUiThread(() => locations.Initialize());
+            Assert.True(Phone.WaitFor(() => !locations.IsLoading));
+            var passes = 0;
+            Messenger.Default.Register<LocationsLoadedWithWeatherDataMessage>(this, m => passes++);
+
+            // The rename starts the weather of the list at New York; the network drops and New York
+            // is deleted before its weather is back, so only the rename's pass runs on.
+            AppHost.OnUiThread(() =>
+            {
+                locations.OnLocationSelectedCommand.Execute("347810");
+                locations.OnSetNicknameCommand.Execute("Mile High");
+                Environment.SetEnvironmentVariable("GARROTO_NETWORK", "off");
+                locations.OnLocationSelectedCommand.Execute("349727");
+                locations.OnDeleteSelectedCommand.Execute(null);
+            });
+
+            Phone.WaitFor(() => passes == 1);
+            Assert.Equal("347810 623", Ui(() => string.Join(" ", locations.SavedLocations.Select(l => l.LocationId))));
+        }
+    }
+}
