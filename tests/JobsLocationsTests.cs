@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO.IsolatedStorage;
 using System.Linq;
+using System.Threading;
+using System.Windows;
 using GalaSoft.MvvmLight.Ioc;
 using GalaSoft.MvvmLight.Messaging;
 using GarroTo.Windows.Messages;
@@ -111,6 +114,24 @@ namespace GarroTo.Tests
             Assert.True(Phone.WaitFor(() => 2.Equals(Stored("NumberOfLocations"))));
             Assert.Equal("347810", Stored("location1.LocationId"));
             Assert.Equal("347810", locations.ActiveLocation.LocationId);
+        }
+
+        [Fact]
+        public void FollowMeWithoutAFixShowsHomeAndNothingFails()
+        {
+            AppHost.Clean(GpsHome());
+            IsolatedStorageSettings.ApplicationSettings["IsGpsEnabled"] = true;
+            IsolatedStorageSettings.ApplicationSettings["IsFollowMeEnabled"] = true;
+
+            var locations = AppHost.Start().LocationViewModel;
+            var errors = new List<Exception>();
+            Application.Current.UnhandledException += (sender, e) => errors.Add(e.ExceptionObject);
+
+            Assert.True(Phone.WaitFor(() => locations.ActiveLocation.LocationId == "349727"));
+            Assert.False(locations.GetIsLocating());
+            // Every view model hears of the active location and asks for a fix for its ad.
+            Thread.Sleep(500);
+            Assert.Empty(errors);
         }
 
         [Fact]

@@ -271,8 +271,16 @@ namespace GarroTo.Windows.Phone.ViewModels
 
                     var geolocator = new Geolocator();
                     // The token is never cancelled, so this waits until the geolocator returns or
-                    // fails.
-                    var position = await geolocator.GetGeopositionAsync().AsTask(ct);
+                    // fails; without a fix (location off on the phone) the ad is left as it was.
+                    Geoposition position;
+                    try
+                    {
+                        position = await geolocator.GetGeopositionAsync().AsTask(ct);
+                    }
+                    catch (Exception)
+                    {
+                        return;
+                    }
 
                     _advertisement480X80.LocationType = "physical";
                     // Invariant culture keeps the decimal point as "." whatever the phone's region

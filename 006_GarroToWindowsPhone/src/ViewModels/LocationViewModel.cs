@@ -530,6 +530,8 @@ namespace GarroTo.Windows.Phone.ViewModels
             catch (Exception)
             {
                 IsLocating = false;
+                // Without a fix follow-me has no place to choose, so the home place is shown.
+                if (ActiveLocation == null) SetActiveLocation(0);
             }
         }
 
