@@ -1,7 +1,8 @@
 // Stands in for the phone's System.IO.IsolatedStorage.IsolatedStorageSettings: the app's settings
 // dictionary, kept in the file "__ApplicationSettings" of the app's store through .NET's own
 // IsolatedStorageFile. The file's first line names the values' types; the rest is the dictionary
-// written by DataContractSerializer.
+// written by DataContractSerializer. The app's thread and a library's worker (ElnoNix's
+// registration) use it at once, so each access holds the lock on the instance, as ElnoNix does.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -39,26 +40,31 @@ namespace System.IO.IsolatedStorage
 
         public object this[string key]
         {
-            get { return _settings[key]; }
-            set { _settings[key] = value; }
+            get { lock (this) return _settings[key]; }
+            set { lock (this) _settings[key] = value; }
         }
 
         public bool Contains(string key)
         {
-            return _settings.ContainsKey(key);
+            lock (this) return _settings.ContainsKey(key);
         }
 
         public void Add(string key, object value)
         {
-            _settings.Add(key, value);
+            lock (this) _settings.Add(key, value);
         }
 
         public void Clear()
         {
-            _settings.Clear();
+            lock (this) _settings.Clear();
         }
 
         public void Save()
+        {
+            lock (this) SaveLocked();
+        }
+
+        private void SaveLocked()
         {
             var types = _settings.Values.Where(value => value != null).Select(value => value.GetType()).Distinct().ToList();
             var xml = new MemoryStream();
