@@ -872,6 +872,7 @@ namespace GarroTo.Windows.Phone.ViewModels
             var locationWithWeather = await GetWeatherForLocation(location);
             location = locationWithWeather;
             _savedLocations.Add(location);
+            Messenger.Default.Send(new LocationsLoadedMessage { Locations = _savedLocations });
             SetActiveLocation(location.LocationId);
             return true;
         }

@@ -962,11 +962,9 @@ namespace GarroTo.Windows.Phone.ViewModels
 				var dailyForecasts = new ObservableCollection<ForecastModel>();
 				var currentDate = DateTime.Now.Date;
 				// Walks all thirty half-day entries in day/night pairs, so HalfDayForecasts must
-				// hold at least NumberOfDaysForecast * 2 + 1 items; index i + 1 is read, so a
-				// shorter list throws and the catch leaves DailyForecasts unchanged. The loop
-				// steps by one, so night entries also start a ForecastModel unless flagged as
-				// advertisement or alarm headline.
-				for (var i = 0; i < NumberOfDaysForecast * 2; i++)
+				// hold NumberOfDaysForecast * 2 items; a shorter list throws and the catch leaves
+				// DailyForecasts unchanged.
+				for (var i = 0; i < NumberOfDaysForecast * 2; i += 2)
 				{
 					if (HalfDayForecasts[i].IsAdvertisement || HalfDayForecasts[i].ForecastType == HalfDayForecastType.WeatherAlarmHeadline)
 						continue;
@@ -1360,14 +1358,18 @@ namespace GarroTo.Windows.Phone.ViewModels
 				return;
 			}
 
-			// Counts the summary down once a minute; when it drops below zero the next summary's
-			// CountMinute takes over. Moving past the last summary throws from the indexer inside
-			// a timer handler.
+			// Counts the summary down once a minute; when it reaches zero the next summary's
+			// CountMinute takes over, and past the last summary the countdown stops.
 			_minuteCastSummaryMinute--;
 
-			if (_minuteCastSummaryMinute < 0)
+			if (_minuteCastSummaryMinute <= 0)
 			{
 				_minuteCastSummaryIndex++;
+				if (_minuteCastSummaryIndex == _minuteCastSummaries.Count)
+				{
+					_minuteCastSummaryTimer.Stop();
+					return;
+				}
 				_minuteCastSummaryMinute = Convert.ToInt32(_minuteCastSummaries[_minuteCastSummaryIndex].CountMinute);
 			}
 
@@ -1376,17 +1378,19 @@ namespace GarroTo.Windows.Phone.ViewModels
 
 		private void BuildMinuteCastSummary()
 		{
-			// Only the first summary's text is ever used, whatever _minuteCastSummaryIndex is. The
-			// placeholder is looked for in MinuteText but replaced in MinutesText, in upper or
-			// lower case. If neither form is present, MinuteCastSummary keeps its previous value.
-			if (_minuteCastSummaries[0].MinuteText.Contains("%MINUTE_VALUE"))
+			// The active summary's text, singular for one minute; the placeholder is replaced in
+			// upper or lower case. If neither form is present, MinuteCastSummary keeps its
+			// previous value.
+			var summary = _minuteCastSummaries[_minuteCastSummaryIndex];
+			var minuteText = _minuteCastSummaryMinute == 1 ? summary.MinuteText : summary.MinutesText;
+			if (minuteText.Contains("%MINUTE_VALUE"))
 			{
-				MinuteCastSummary = _minuteCastSummaries[0].MinutesText.Replace("%MINUTE_VALUE", _minuteCastSummaryMinute.ToString());
+				MinuteCastSummary = minuteText.Replace("%MINUTE_VALUE", _minuteCastSummaryMinute.ToString());
 			}
 
-			if (_minuteCastSummaries[0].MinuteText.Contains("%minute_value"))
+			if (minuteText.Contains("%minute_value"))
 			{
-				MinuteCastSummary = _minuteCastSummaries[0].MinutesText.Replace("%minute_value", _minuteCastSummaryMinute.ToString());
+				MinuteCastSummary = minuteText.Replace("%minute_value", _minuteCastSummaryMinute.ToString());
 			}
 		}
 

@@ -164,7 +164,7 @@ namespace GarroTo.Windows.Phone.Views
             }
             
             // Runs without a CanExecute check, unlike the toggle handlers.
-            _viewModel.OnUnitsToggledCommand.Execute(selectedIndex == 0 ? UnitsType.Imperial : UnitsType.Metric);
+            _viewModel.OnUnitsToggledCommand.Execute(selectedIndex == 1);
         }
 
         private void FollowMeListPicker_OnSelectionChangedListPicker_OnSelectionChanged(object sender,
