@@ -1365,7 +1365,7 @@ namespace GarroTo.Windows.Phone.ViewModels
 			if (_minuteCastSummaryMinute <= 0)
 			{
 				_minuteCastSummaryIndex++;
-				if (_minuteCastSummaryIndex == _minuteCastSummaries.Count)
+				if (_minuteCastSummaryIndex >= _minuteCastSummaries.Count)
 				{
 					_minuteCastSummaryTimer.Stop();
 					return;
