@@ -182,5 +182,24 @@ namespace GarroTo.Tests
                 MinutePasses(main);
             Assert.Equal("No precipitation for 1 minute", main.MinuteCastSummary);
         }
+
+        [Fact]
+        public void StreetAddressOfAnotherActiveLocationIsSavedWithItAndNotWithTheFirst()
+        {
+            var locator = StartMainPage(AppHost.Location("349727", LocationType.Home), AppHost.Location("623"));
+            var main = locator.MainViewModel;
+            var locations = locator.LocationViewModel;
+            // MyLocations: Lyon tapped.
+            AppHost.OnUiThread(() => { locations.Initialize(); locations.OnLocationTappedCommand.Execute(locations.SavedLocations[1]); });
+            Assert.True(Phone.WaitFor(() => main.ActiveLocation.LocationId == "623" && !main.IsLoading));
+
+            string address = null;
+            AppHost.OnUiThread(async () => address = await main.GetStreetAddressFromLatLong());
+            Assert.True(Phone.WaitFor(() => address != null));
+
+            var store = IsolatedStorageSettings.ApplicationSettings;
+            Assert.Equal("20 Place Bellecour, Lyon, Auvergne-Rhône-Alpes 69002", store["location1.Address"]);
+            Assert.Equal("", store["location0.Address"]);
+        }
     }
 }

@@ -162,9 +162,8 @@ namespace GarroTo.Windows.Phone.ViewModels
 
 		private void OnActiveLocationAddressChangedMessage(ActiveLoationAddressChangedMessage activeLocationAddressChangedMessage)
 		{
-			// Index 0 is treated as the active place. MoveHomeLocationToFront puts the first Home
-			// entry there on load. This needs at least one location, or the index throws.
-			_locations[0].Address = activeLocationAddressChangedMessage.Address;
+			// The sender has written the address to the active location, which is the saved entry
+			// itself when the active place is saved.
 			SaveLocations();
 		}
 
