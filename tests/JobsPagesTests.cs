@@ -1,0 +1,171 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using GarroTo.Windows.Models.Types;
+using GarroTo.Windows.Phone;
+using GarroTo.Windows.Phone.ViewModels;
+using Xunit;
+
+namespace GarroTo.Tests
+{
+    /// <summary>Issue 8's page jobs, run from the app's start: alerts, lifestyles, maps, videos and DMA co-branding.</summary>
+    [Collection("server")]
+    public class JobsPagesTests
+    {
+        [Fact]
+        public void AlertsOfTheActiveLocationAreGroupedBySourceAndFollowIt()
+        {
+            AppHost.Clean(AppHost.Location("349727", LocationType.Home), AppHost.Location("347810"));
+            var locator = AppHost.Start();
+            var alerts = locator.AlertsViewModel;
+            AppHost.OnUiThread(() => alerts.Initialize());
+
+            Assert.True(Phone.WaitFor(() => alerts.AlertsGroups.Single().AlertsGroupItems.Count == 2));
+            var group = alerts.AlertsGroups.Single();
+            Assert.Equal("National Weather Service", group.Title);
+            Assert.Equal(new[] { "Winter Storm Warning", "Wind Advisory" }, group.AlertsGroupItems.Select(a => a.Title));
+            Assert.Equal("/Assets/AlertIcons/WSW.jpg", group.AlertsGroupItems[0].ThumbnailUrl);
+            Assert.All(group.AlertsGroupItems.SelectMany(a => a.Areas), area => Assert.StartsWith("until ", area.EndTimeDescription));
+
+            // Denver has no alerts: the list of the new active location is empty.
+            Activate(locator, "347810");
+            Assert.True(Phone.WaitFor(() => alerts.AlertsGroups.Count == 0));
+        }
+
+        [Fact]
+        public void LifestyleIndicesOfTheActiveLocation()
+        {
+            AppHost.Clean(AppHost.Location("347810", LocationType.Home));
+            var locator = AppHost.Start();
+            var lifestyles = locator.LifestylesViewModel;
+            Assert.True(Phone.WaitFor(() => lifestyles.ActiveLocation.LocationId == "347810"));
+
+            AppHost.OnUiThread(() =>
+            {
+                lifestyles.Advertisement480X80.Section = "lifestyle";
+                lifestyles.GetLifestyles(lifestyles.ActiveLocation.LocationId);
+            });
+
+            Assert.True(Phone.WaitFor(() => lifestyles.Lifestyles != null));
+            // English gets the first 11 of the day's indices.
+            Assert.Equal(11, lifestyles.Lifestyles.Count);
+            Assert.False(lifestyles.IsHuafengIndicesVisible);
+            var running = lifestyles.Lifestyles[0];
+            Assert.Equal("Running Forecast", running.Name);
+            Assert.Equal(8.7, running.Value);
+            Assert.Equal("Excellent for running", running.Text);
+        }
+
+        [Fact]
+        public void MapsShowTheNewestRadarAndSatelliteFramesOfTheActiveLocation()
+        {
+            AppHost.Clean(AppHost.Location("349727", LocationType.Home));
+            var locator = AppHost.Start();
+            var maps = locator.MapsViewModel;
+            Assert.True(Phone.WaitFor(() => maps.TileLayers.Count == 5));
+            AppHost.OnUiThread(() =>
+            {
+                maps.Initialize();
+                maps.Advertisement480X80.Section = "maps-detail";
+            });
+
+            Assert.True(maps.HasRadarSupport);
+            Assert.Equal(MapTileLayerType.Radar, maps.MapTileLayer);
+            AssertFrames(maps, "radar/L2Radar", 5);
+
+            AppHost.OnUiThread(() => maps.SetSatelliteActive());
+            Assert.True(Phone.WaitFor(() => maps.TileLayers.Count == 5 && maps.TileLayers.All(l => l.TileSource.Contains("/satellite/SatConUs/"))));
+            Assert.Equal(MapTileLayerType.ChannelVisible, maps.MapTileLayer);
+            AssertFrames(maps, "satellite/SatConUs", 15);
+
+            AppHost.OnUiThread(() => maps.SetRadarActive());
+            Assert.True(Phone.WaitFor(() => maps.TileLayers.Count == 5 && maps.TileLayers.All(l => l.TileSource.Contains("/radar/L2Radar/"))));
+            Assert.Equal(MapTileLayerType.Radar, maps.MapTileLayer);
+        }
+
+        /// <summary>Five frames a layer interval apart, the newest one shown, its time in the location's own time (UTC-5).</summary>
+        private static void AssertFrames(MapsViewModel maps, string layer, int interval)
+        {
+            var frames = maps.TileLayers.Select(l => Regex.Match(l.TileSource, "^http://maptiles.tileprovider.example/tiles/" + layer + "/(\\d{4})/\\{0\\}/\\{1\\}_\\{2\\}.png$").Groups[1].Value)
+                .Select(hhmm => DateTime.ParseExact(hhmm, "HHmm", null)).ToList();
+            Assert.All(frames.Skip(1).Zip(frames, (next, previous) => ((next - previous).TotalMinutes + 1440) % 1440), minutes => Assert.Equal(interval, minutes));
+            Assert.Equal(new[] { false, false, false, false, true }, maps.TileLayers.Select(l => l.Visible));
+            Assert.Equal(4, maps.FrameNumber);
+            Assert.Equal(frames[4].AddHours(-5).ToString("h:mm tt"), maps.FrameTime);
+        }
+
+        [Fact]
+        public void VideosOfTheActiveLocationsRegion()
+        {
+            AppHost.Clean(AppHost.Location("349727", LocationType.Home));
+            var locator = AppHost.Start();
+            var video = locator.VideoViewModel;
+            Assert.True(Phone.WaitFor(() => video.ActiveLocation != null));
+
+            AppHost.OnUiThread(() =>
+            {
+                video.Advertisement480X80.Section = "video";
+                video.GetVideos();
+            });
+
+            Assert.True(Phone.WaitFor(() => video.Videos != null));
+            Assert.Equal(new[] { "New York: a raw, windy day", "Storms move east" }, video.Videos.Select(v => v.Name));
+            // Short descriptions over 50 characters are cut to 50 and marked.
+            Assert.Equal("Rain and wind along the coast through the evening ...", video.Videos[0].ShortDescription);
+            Assert.EndsWith("/NEWYORK/401.mp4", video.Videos[0].VideoUrl);
+            Assert.False(video.IsLoading);
+        }
+
+        [Fact]
+        public void ALocationInAKnownDmaGetsItsPartner()
+        {
+            AppHost.Clean(AppHost.Location("349727", LocationType.Home), AppHost.Location("623"));
+            var locator = AppHost.Start();
+            var main = locator.MainViewModel;
+            Assert.True(Phone.WaitFor(() => main.ActiveLocation != null));
+
+            AppHost.OnUiThread(() => main.Initialize());
+
+            Assert.True(Phone.WaitFor(() => main.IsDmaCobranded));
+            Assert.Equal(501, main.DmaCobranding.MarketID);
+            Assert.Equal("http://m.newyork-partner.example/weather", main.DmaCobranding.MobileUrl);
+            Assert.True(main.IsPartnership);
+            Assert.True(locator.VideoViewModel.IsDmaCobranded);
+
+            // Lyon is in no DMA: the partner goes with the change of active location.
+            Activate(locator, "623");
+            Assert.True(Phone.WaitFor(() => !main.IsDmaCobranded));
+            Assert.Null(main.DmaCobranding.MobileUrl);
+            Assert.False(main.IsPartnership);
+        }
+
+        /// <summary>A tap on a saved location in MyLocations, which sets up the commands on first use.</summary>
+        private static void Activate(ViewModelLocator locator, string locationId)
+        {
+            var locations = locator.LocationViewModel;
+            AppHost.OnUiThread(() =>
+            {
+                if (locations.OnLocationTappedCommand == null)
+                    locations.Initialize();
+                locations.OnLocationTappedCommand.Execute(locations.SavedLocations.Single(l => l.LocationId == locationId));
+            });
+        }
+
+        [Theory]
+        [InlineData("Maps.xaml", "MapsViewModel")]
+        [InlineData("Lifestyles.xaml", "LifestylesViewModel")]
+        public void PageBindsItsViewModelOnTheLocator(string page, string viewModel)
+        {
+            var dir = new DirectoryInfo(AppContext.BaseDirectory);
+            while (!File.Exists(Path.Combine(dir.FullName, "GarroTo.slnx"))) dir = dir.Parent;
+            var xaml = File.ReadAllText(Path.Combine(dir.FullName, "006_GarroToWindowsPhone/src/Views", page));
+
+            var path = Regex.Match(xaml, "DataContext=\"\\{Binding (\\w+), Source=\\{StaticResource Locator\\}\\}\"").Groups[1].Value;
+            var type = typeof(ViewModelLocator).GetProperty(path).PropertyType;
+            Assert.Equal(viewModel, type.Name);
+            foreach (Match location in Regex.Matches(xaml, "\\{Binding ActiveLocation\\.(\\w+)\\}"))
+                Assert.NotNull(type.GetProperty("ActiveLocation").PropertyType.GetProperty(location.Groups[1].Value));
+        }
+    }
+}
