@@ -21,7 +21,7 @@ namespace GarroTo.Tests
             var alerts = locator.AlertsViewModel;
             AppHost.OnUiThread(() => alerts.Initialize());
 
-            Assert.True(Phone.WaitFor(() => alerts.AlertsGroups.Single().AlertsGroupItems.Count == 2));
+            Assert.True(Settled(() => alerts.AlertsGroups.Single().AlertsGroupItems.Count == 2));
             var group = alerts.AlertsGroups.Single();
             Assert.Equal("National Weather Service", group.Title);
             Assert.Equal(new[] { "Winter Storm Warning", "Wind Advisory" }, group.AlertsGroupItems.Select(a => a.Title));
@@ -30,7 +30,7 @@ namespace GarroTo.Tests
 
             // Denver has no alerts: the list of the new active location is empty.
             Activate(locator, "347810");
-            Assert.True(Phone.WaitFor(() => alerts.AlertsGroups.Count == 0));
+            Assert.True(Settled(() => alerts.AlertsGroups.Count == 0));
         }
 
         [Fact]
@@ -39,7 +39,7 @@ namespace GarroTo.Tests
             AppHost.Clean(AppHost.Location("347810", LocationType.Home));
             var locator = AppHost.Start();
             var lifestyles = locator.LifestylesViewModel;
-            Assert.True(Phone.WaitFor(() => lifestyles.ActiveLocation.LocationId == "347810"));
+            Assert.True(Settled(() => lifestyles.ActiveLocation.LocationId == "347810"));
 
             AppHost.OnUiThread(() =>
             {
@@ -47,7 +47,7 @@ namespace GarroTo.Tests
                 lifestyles.GetLifestyles(lifestyles.ActiveLocation.LocationId);
             });
 
-            Assert.True(Phone.WaitFor(() => lifestyles.Lifestyles != null));
+            Assert.True(Settled(() => lifestyles.Lifestyles != null));
             // English gets the first 11 of the day's indices.
             Assert.Equal(11, lifestyles.Lifestyles.Count);
             Assert.False(lifestyles.IsHuafengIndicesVisible);
@@ -63,7 +63,7 @@ namespace GarroTo.Tests
             AppHost.Clean(AppHost.Location("349727", LocationType.Home));
             var locator = AppHost.Start();
             var maps = locator.MapsViewModel;
-            Assert.True(Phone.WaitFor(() => maps.TileLayers.Count == 5));
+            Assert.True(Settled(() => maps.TileLayers.Count == 5));
             AppHost.OnUiThread(() =>
             {
                 maps.Initialize();
@@ -75,12 +75,12 @@ namespace GarroTo.Tests
             AssertFrames(maps, "radar/L2Radar", 5);
 
             AppHost.OnUiThread(() => maps.SetSatelliteActive());
-            Assert.True(Phone.WaitFor(() => maps.TileLayers.Count == 5 && maps.TileLayers.All(l => l.TileSource.Contains("/satellite/SatConUs/"))));
+            Assert.True(Settled(() => maps.TileLayers.Count == 5 && maps.TileLayers.All(l => l.TileSource.Contains("/satellite/SatConUs/"))));
             Assert.Equal(MapTileLayerType.ChannelVisible, maps.MapTileLayer);
             AssertFrames(maps, "satellite/SatConUs", 15);
 
             AppHost.OnUiThread(() => maps.SetRadarActive());
-            Assert.True(Phone.WaitFor(() => maps.TileLayers.Count == 5 && maps.TileLayers.All(l => l.TileSource.Contains("/radar/L2Radar/"))));
+            Assert.True(Settled(() => maps.TileLayers.Count == 5 && maps.TileLayers.All(l => l.TileSource.Contains("/radar/L2Radar/"))));
             Assert.Equal(MapTileLayerType.Radar, maps.MapTileLayer);
         }
 
@@ -101,7 +101,7 @@ namespace GarroTo.Tests
             AppHost.Clean(AppHost.Location("349727", LocationType.Home));
             var locator = AppHost.Start();
             var video = locator.VideoViewModel;
-            Assert.True(Phone.WaitFor(() => video.ActiveLocation != null));
+            Assert.True(Settled(() => video.ActiveLocation != null));
 
             AppHost.OnUiThread(() =>
             {
@@ -109,7 +109,7 @@ namespace GarroTo.Tests
                 video.GetVideos();
             });
 
-            Assert.True(Phone.WaitFor(() => video.Videos != null));
+            Assert.True(Settled(() => video.Videos != null));
             Assert.Equal(new[] { "New York: a raw, windy day", "Storms move east" }, video.Videos.Select(v => v.Name));
             // Short descriptions over 50 characters are cut to 50 and marked.
             Assert.Equal("Rain and wind along the coast through the evening ...", video.Videos[0].ShortDescription);
@@ -123,11 +123,11 @@ namespace GarroTo.Tests
             AppHost.Clean(AppHost.Location("349727", LocationType.Home), AppHost.Location("623"));
             var locator = AppHost.Start();
             var main = locator.MainViewModel;
-            Assert.True(Phone.WaitFor(() => main.ActiveLocation != null));
+            Assert.True(Settled(() => main.ActiveLocation != null));
 
             AppHost.OnUiThread(() => main.Initialize());
 
-            Assert.True(Phone.WaitFor(() => main.IsDmaCobranded));
+            Assert.True(Settled(() => main.IsDmaCobranded));
             Assert.Equal(501, main.DmaCobranding.MarketID);
             Assert.Equal("http://m.newyork-partner.example/weather", main.DmaCobranding.MobileUrl);
             Assert.True(main.IsPartnership);
@@ -135,9 +135,17 @@ namespace GarroTo.Tests
 
             // Lyon is in no DMA: the partner goes with the change of active location.
             Activate(locator, "623");
-            Assert.True(Phone.WaitFor(() => !main.IsDmaCobranded));
+            Assert.True(Settled(() => !main.IsDmaCobranded));
             Assert.Null(main.DmaCobranding.MobileUrl);
             Assert.False(main.IsPartnership);
+        }
+
+        /// <summary>Waits for the condition, then for the UI thread's work in hand (the rest of the awaited call, a message's other recipients).</summary>
+        private static bool Settled(Func<bool> condition)
+        {
+            var met = Phone.WaitFor(condition);
+            AppHost.OnUiThread(() => { });
+            return met;
         }
 
         /// <summary>A tap on a saved location in MyLocations, which sets up the commands on first use.</summary>
