@@ -54,6 +54,15 @@ namespace GarroTo.Tests
             Assert.Equal("-1°", main.CurrentConditions.Temperature);
             Assert.Equal("24 km/h", main.CurrentConditions.WindSpeed);
             Assert.Equal(UnitsType.Metric, IsolatedStorageSettings.ApplicationSettings["UnitType"]);
+
+            // A restart of the app fetches in the units saved.
+            SimpleIoc.Default.Reset();
+            Messenger.Reset();
+            main = AppHost.Start().MainViewModel;
+            AppHost.OnUiThread(() => main.Initialize());
+            Assert.True(Phone.WaitFor(() => main.CurrentConditions != null && main.DailyForecasts != null));
+            Assert.Equal("-1°", main.CurrentConditions.Temperature);
+            Assert.Equal("C", main.DailyForecasts[0].PredictedTempsUnit);
         }
 
         [Fact]
@@ -200,6 +209,20 @@ namespace GarroTo.Tests
             var store = IsolatedStorageSettings.ApplicationSettings;
             Assert.Equal("20 Place Bellecour, Lyon, Auvergne-Rhône-Alpes 69002", store["location1.Address"]);
             Assert.Equal("", store["location0.Address"]);
+        }
+
+        [Fact]
+        public void HourlyDetailsOfTheSameHourAfterARefreshShowTheNewHour()
+        {
+            var locator = StartMainPage(AppHost.Location("349727", LocationType.Home));
+            var main = locator.MainViewModel;
+            AppHost.OnUiThread(() => main.SetActiveHourly(main.Hourly[0]));
+
+            AppHost.OnUiThread(() => locator.SettingsViewModel.OnUnitsToggledCommand.Execute(true));
+            Assert.True(Phone.WaitFor(() => main.Hourly[0].PredictedTemperatureUnit == "C"));
+            AppHost.OnUiThread(() => main.SetActiveHourly(main.Hourly[0]));
+
+            Assert.Same(main.Hourly[0], main.ActiveHourly);
         }
     }
 }

@@ -500,9 +500,6 @@ namespace GarroTo.Windows.Phone.ViewModels
 			get { return _activeHourlyIndex; }
 			set
 			{
-				if (_activeHourlyIndex == value)
-					return;
-
 				_activeHourlyIndex = value;
 				RaisePropertyChanged(() => ActiveHourlyIndex);
 				ActiveHourly = Hourly[_activeHourlyIndex];
