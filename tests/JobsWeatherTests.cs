@@ -224,5 +224,15 @@ namespace GarroTo.Tests
 
             Assert.Same(main.Hourly[0], main.ActiveHourly);
         }
+
+        [Fact]
+        public void SunnyConditionsAnimateTheSunNotTheClearNight()
+        {
+            // Beijing's current condition is code 1, sunny.
+            var main = StartMainPage(AppHost.Location("101924", LocationType.Home)).MainViewModel;
+
+            Assert.Equal(1, main.CurrentConditions.WeatherCode);
+            Assert.Equal(WeatherConditionType.Sunny, main.ActiveWeatherCondition);
+        }
     }
 }

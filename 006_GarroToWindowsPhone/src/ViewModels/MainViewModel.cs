@@ -1431,7 +1431,7 @@ namespace GarroTo.Windows.Phone.ViewModels
 			switch (weatherCode)
 			{
 				case 1:
-					return WeatherConditionType.Clear;
+					return WeatherConditionType.Sunny;
 				case 2:
 				case 3:
 					return WeatherConditionType.PC;
