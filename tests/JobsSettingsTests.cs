@@ -53,6 +53,8 @@ namespace GarroTo.Tests
             return StubServer.PushRegistrations.Where(r => r.Value.Tags != null && r.Value.Tags.Contains("cityId:" + locationId)).Select(r => r.Key).LastOrDefault();
         }
 
+        private const string TileImage = "Shared/ShellContent/349727_large.jpg";
+
         /// <summary>Each switch as Settings.xaml.cs flips it: on, a restart, off, a restart.</summary>
         [Fact]
         public void SettingsSwitchesAreSavedAndReadBackAfterARestart()
@@ -60,11 +62,14 @@ namespace GarroTo.Tests
             var home = AppHost.Location("349727", LocationType.Home);
             Environment.SetEnvironmentVariable("GARROTO_GPS", home.Latitude + "," + home.Longitude);
             AppHost.Clean(home);
+            using (var store = IsolatedStorageFile.GetUserStoreForApplication())
+                if (store.FileExists(TileImage)) store.DeleteFile(TileImage);
             var before = StubServer.PushRegistrations.Keys.ToList();
-            var settings = Start().SettingsViewModel;
+            var locator = Start();
 
             foreach (var on in new[] { true, false })
             {
+                var settings = locator.SettingsViewModel;
                 AppHost.OnUiThread(() =>
                 {
                     settings.Settings.IsGpsEnabled = on;
@@ -82,13 +87,17 @@ namespace GarroTo.Tests
                 {
                     // Live tile off draws the static tile images the dead tiles show.
                     using (var store = IsolatedStorageFile.GetUserStoreForApplication())
-                        Assert.True(Phone.WaitFor(() => store.FileExists("Shared/ShellContent/349727_large.jpg")));
+                        Assert.True(Phone.WaitFor(() => store.FileExists(TileImage)));
                 }
 
-                settings = Restart().SettingsViewModel;
+                locator = Restart();
+                settings = locator.SettingsViewModel;
 
                 Assert.Equal(new[] { on, on, on, on },
                     new[] { settings.Settings.IsGpsEnabled, settings.Settings.IsFollowMeEnabled, settings.Settings.IsLiveTileEnabled, settings.Settings.IsToastEnabled });
+                // With GPS and follow-me on, the start locates the phone; its fix turns GPS on again,
+                // so the switches go off after it.
+                Assert.True(Phone.WaitFor(() => !locator.LocationViewModel.IsLocating));
             }
         }
 
