@@ -27,8 +27,8 @@ namespace GarroTo.Tests
             settings["NumberOfLocations"] = locations.Length;
             for (var i = 0; i < locations.Length; i++)
             {
-                foreach (var property in typeof(LocationModel).GetProperties().Where(p => SavedFields.Contains(p.Name)))
-                    settings["location" + i + "." + property.Name] = property.GetValue(locations[i]) ?? "";
+                foreach (var property in typeof(LocationModel).GetProperties().Where(p => SavedFields.Contains(p.Name) && p.GetValue(locations[i]) != null))
+                    settings["location" + i + "." + property.Name] = property.GetValue(locations[i]);
             }
             settings.Save();
         }
