@@ -18,8 +18,12 @@ namespace GarroTo.Tests
         /// <summary>Clears the app's store, SimpleIoc, the Messenger and the secondary tiles, then stores the locations given.</summary>
         public static void Clean(params LocationModel[] locations)
         {
-            SimpleIoc.Default.Reset();
-            Messenger.Reset();
+            // On the UI thread, after what an earlier app left queued there.
+            OnUiThread(() =>
+            {
+                SimpleIoc.Default.Reset();
+                Messenger.Reset();
+            });
             Phone.UnpinSecondaryTiles();
             var settings = IsolatedStorageSettings.ApplicationSettings;
             settings.Clear();
