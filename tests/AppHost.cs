@@ -18,12 +18,7 @@ namespace GarroTo.Tests
         /// <summary>Clears the app's store, SimpleIoc, the Messenger and the secondary tiles, then stores the locations given.</summary>
         public static void Clean(params LocationModel[] locations)
         {
-            // On the UI thread, after what an earlier app left queued there.
-            OnUiThread(() =>
-            {
-                SimpleIoc.Default.Reset();
-                Messenger.Reset();
-            });
+            Stop();
             Phone.UnpinSecondaryTiles();
             var settings = IsolatedStorageSettings.ApplicationSettings;
             settings.Clear();
@@ -58,6 +53,23 @@ namespace GarroTo.Tests
             OnUiThread(() => PhoneApplicationService.Current.RaiseLaunching());
             OnUiThread(() => App.RootFrame.Navigate(new Uri(startUri, UriKind.Relative)));
             return (ViewModelLocator)Application.Current.Resources["Locator"];
+        }
+
+        /// <summary>A restart of the app: its store stays, its parts and messages go.</summary>
+        public static ViewModelLocator Restart()
+        {
+            Stop();
+            return Start();
+        }
+
+        /// <summary>Drops the app's parts and messages, on the UI thread after what the app left queued there.</summary>
+        private static void Stop()
+        {
+            OnUiThread(() =>
+            {
+                SimpleIoc.Default.Reset();
+                Messenger.Reset();
+            });
         }
 
         public static void OnUiThread(Action action)

@@ -25,17 +25,6 @@ namespace GarroTo.Tests
             Environment.SetEnvironmentVariable("GARROTO_NETWORK", null);
         }
 
-        /// <summary>A restart of the app, once the UI thread has done what it was doing.</summary>
-        private static ViewModelLocator Restart()
-        {
-            AppHost.OnUiThread(() =>
-            {
-                SimpleIoc.Default.Reset();
-                Messenger.Reset();
-            });
-            return AppHost.Start();
-        }
-
         /// <summary>New York as home, found earlier by the GPS: the app keeps the fix's raw position with it.</summary>
         private static LocationModel GpsHome()
         {
@@ -70,7 +59,7 @@ namespace GarroTo.Tests
             AppHost.OnUiThread(() => locator.SettingsViewModel.EulaAgreeButtonClicked.Execute(true));
 
             Assert.Equal("/Views/AddLocation.xaml", App.RootFrame.CurrentSource.ToString());
-            Assert.True(Restart().SettingsViewModel.Settings.IsEulaAgreed);
+            Assert.True(AppHost.Restart().SettingsViewModel.Settings.IsEulaAgreed);
         }
 
         [Fact]
@@ -88,7 +77,7 @@ namespace GarroTo.Tests
 
             Assert.True(Phone.WaitFor(() => locations.ActiveLocation != null && locations.ActiveLocation.LocationId == "347810" && locations.LastCities.Count == 0));
             Assert.Equal("/Views/MainPage.xaml", App.RootFrame.CurrentSource.ToString());
-            var restarted = Restart().LocationViewModel;
+            var restarted = AppHost.Restart().LocationViewModel;
             Assert.True(Phone.WaitFor(() => restarted.ActiveLocation != null));
             var saved = Ui(() => restarted.SavedLocations.Single());
             Assert.Equal("347810", saved.LocationId);
@@ -165,7 +154,7 @@ namespace GarroTo.Tests
             Assert.Equal(2, Stored("NumberOfLocations"));
             Assert.Equal("/Views/MyLocations.xaml", App.RootFrame.CurrentSource.ToString());
 
-            var restarted = Restart().LocationViewModel;
+            var restarted = AppHost.Restart().LocationViewModel;
             Assert.True(Phone.WaitFor(() => restarted.ActiveLocation != null));
             Assert.Equal(new[] { "623:Lyon", "347810:Mile High" }, Ui(() => restarted.SavedLocations.Select(l => l.LocationId + ":" + l.Nickname).ToArray()));
         }

@@ -29,14 +29,16 @@ namespace GarroTo.Tests
 
         private ViewModelLocator Restart()
         {
-            SimpleIoc.Default.Reset();
-            Messenger.Reset();
-            return Start();
+            return Registered(AppHost.Restart());
         }
 
         private ViewModelLocator Start()
         {
-            var locator = AppHost.Start();
+            return Registered(AppHost.Start());
+        }
+
+        private ViewModelLocator Registered(ViewModelLocator locator)
+        {
             Messenger.Default.Register<LockScreenPromptMessage>(this, m => _lockScreenPrompts++);
             return locator;
         }

@@ -56,9 +56,7 @@ namespace GarroTo.Tests
             Assert.Equal(UnitsType.Metric, IsolatedStorageSettings.ApplicationSettings["UnitType"]);
 
             // A restart of the app fetches in the units saved.
-            SimpleIoc.Default.Reset();
-            Messenger.Reset();
-            main = AppHost.Start().MainViewModel;
+            main = AppHost.Restart().MainViewModel;
             AppHost.OnUiThread(() => main.Initialize());
             Assert.True(Phone.WaitFor(() => main.CurrentConditions != null && main.DailyForecasts != null));
             Assert.Equal("-1°", main.CurrentConditions.Temperature);
