@@ -29,7 +29,7 @@ namespace GarroTo.Stubs.Servers
                     double lat = double.Parse(point.Groups[1].Value, CultureInfo.InvariantCulture);
                     double lon = double.Parse(point.Groups[2].Value, CultureInfo.InvariantCulture);
                     found = addresses
-                        .Select(a => new { a, km = AddressDistanceKm(lat, lon, (double)a["lat"], (double)a["lon"]) })
+                        .Select(a => new { a, km = DistanceKm(lat, lon, (double)a["lat"], (double)a["lon"]) })
                         .Where(x => x.km <= MaxAddressKm)
                         .OrderBy(x => x.km)
                         .Take(1)
@@ -84,7 +84,7 @@ namespace GarroTo.Stubs.Servers
         }
 
         /// <summary>Great-circle distance in km (haversine).</summary>
-        private static double AddressDistanceKm(double lat1, double lon1, double lat2, double lon2)
+        private static double DistanceKm(double lat1, double lon1, double lat2, double lon2)
         {
             double rad = Math.PI / 180;
             double dLat = (lat2 - lat1) * rad, dLon = (lon2 - lon1) * rad;

@@ -105,13 +105,7 @@ namespace GarroTo.Stubs.Servers
         /// </summary>
         private static JObject Nearest(double lat, double lon)
         {
-            Func<double, double> rad = d => d * Math.PI / 180;
-            return Locations().OrderBy(l =>
-            {
-                double lat2 = (double)l["lat"], lon2 = (double)l["lon"];
-                var a = Math.Pow(Math.Sin(rad(lat2 - lat) / 2), 2) + Math.Cos(rad(lat)) * Math.Cos(rad(lat2)) * Math.Pow(Math.Sin(rad(lon2 - lon) / 2), 2);
-                return Math.Asin(Math.Sqrt(a));
-            }).First();
+            return Locations().OrderBy(l => DistanceKm(lat, lon, (double)l["lat"], (double)l["lon"])).First();
         }
 
         /// <summary>
