@@ -6,10 +6,12 @@ using System.Threading;
 using System.Windows;
 using GalaSoft.MvvmLight.Ioc;
 using GalaSoft.MvvmLight.Messaging;
+using GarroTo.Windows.Contracts.ViewModels;
 using GarroTo.Windows.Messages;
 using GarroTo.Windows.Models;
 using GarroTo.Windows.Models.Types;
 using GarroTo.Windows.Phone;
+using GarroTo.Windows.Phone.ViewModels;
 using Xunit;
 
 namespace GarroTo.Tests
@@ -157,6 +159,25 @@ namespace GarroTo.Tests
             var restarted = AppHost.Restart().LocationViewModel;
             Assert.True(Phone.WaitFor(() => restarted.ActiveLocation != null));
             Assert.Equal(new[] { "623:Lyon", "347810:Mile High" }, Ui(() => restarted.SavedLocations.Select(l => l.LocationId + ":" + l.Nickname).ToArray()));
+        }
+
+        [Fact]
+        public void ASavedPlaceTappedOnTheMainPageBecomesActive()
+        {
+            AppHost.Clean(AppHost.Location("349727", LocationType.Home), AppHost.Location("347810"));
+            var locations = AppHost.Start().LocationViewModel;
+            Assert.True(Phone.WaitFor(() => locations.ActiveLocation != null));
+
+            // As MainPage's saved-locations list runs the tap, with no other page opened before.
+            AppHost.OnUiThread(() =>
+            {
+                var tapped = locations.SavedLocations[1];
+                var viewModel = SimpleIoc.Default.GetInstance<ILocationViewModel>() as LocationViewModel;
+                Assert.True(viewModel.OnLocationTappedCommand != null && viewModel.OnLocationTappedCommand.CanExecute(tapped));
+                viewModel.OnLocationTappedCommand.Execute(tapped);
+            });
+
+            Assert.True(Phone.WaitFor(() => locations.ActiveLocation.LocationId == "347810"));
         }
 
         [Fact]

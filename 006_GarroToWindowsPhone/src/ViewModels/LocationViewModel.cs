@@ -147,6 +147,7 @@ namespace GarroTo.Windows.Phone.ViewModels
             LocationDataService = SimpleIoc.Default.GetInstance<ILocationDataService>();
             WeatherDataService = SimpleIoc.Default.GetInstance<IWeatherDataService>();
             AlertService = SimpleIoc.Default.GetInstance<IAlertDataService>();
+            InitializeCommands();
             InitializeMessenger();
 
             if (SavedLocations != null)
