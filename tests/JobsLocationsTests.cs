@@ -181,6 +181,27 @@ namespace GarroTo.Tests
         }
 
         [Fact]
+        public void ANetworkDropWhileTheListsWeatherLoadsKeepsEveryPlace()
+        {
+            AppHost.Clean(AppHost.Location("349727", LocationType.Home), AppHost.Location("347810"), AppHost.Location("623"));
+            var locations = AppHost.Start().LocationViewModel;
+            Assert.True(Phone.WaitFor(() => locations.SavedLocations.All(l => !string.IsNullOrEmpty(l.CurrentConditionTemp)) && !locations.IsLoading));
+            var failed = false;
+            Messenger.Default.Register<LogBufferChangedMessage>(this, m => failed |= m.LogBuffer.Last().Contains("Error getting current conditions"));
+
+            // The rename starts the list's weather at New York; the network drops before Denver's turn.
+            AppHost.OnUiThread(() =>
+            {
+                locations.OnLocationSelectedCommand.Execute("623");
+                locations.OnSetNicknameCommand.Execute("Lyon");
+                Environment.SetEnvironmentVariable("GARROTO_NETWORK", "off");
+            });
+
+            Assert.True(Phone.WaitFor(() => failed));
+            Assert.Equal("349727 347810 623", Ui(() => string.Join(" ", locations.SavedLocations.Select(l => l.LocationId))));
+        }
+
+        [Fact]
         public void ADeleteWhileTheListsWeatherLoadsStaysDeleted()
         {
             AppHost.Clean(AppHost.Location("349727", LocationType.Home), AppHost.Location("347810"), AppHost.Location("623"));
@@ -202,7 +223,7 @@ namespace GarroTo.Tests
                 locations.OnDeleteSelectedCommand.Execute(null);
             });
 
-            Phone.WaitFor(() => passes == 1);
+            Assert.True(Phone.WaitFor(() => passes == 1));
             Assert.Equal("347810 623", Ui(() => string.Join(" ", locations.SavedLocations.Select(l => l.LocationId))));
         }
     }

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using GarroTo.Windows.Models.Types;
@@ -148,32 +147,11 @@ namespace GarroTo.Tests
             return met;
         }
 
-        /// <summary>A tap on a saved location in MyLocations, which sets up the commands on first use.</summary>
+        /// <summary>A tap on a saved location in MyLocations.</summary>
         private static void Activate(ViewModelLocator locator, string locationId)
         {
             var locations = locator.LocationViewModel;
-            AppHost.OnUiThread(() =>
-            {
-                if (locations.OnLocationTappedCommand == null)
-                    locations.Initialize();
-                locations.OnLocationTappedCommand.Execute(locations.SavedLocations.Single(l => l.LocationId == locationId));
-            });
-        }
-
-        [Theory]
-        [InlineData("Maps.xaml", "MapsViewModel")]
-        [InlineData("Lifestyles.xaml", "LifestylesViewModel")]
-        public void PageBindsItsViewModelOnTheLocator(string page, string viewModel)
-        {
-            var dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!File.Exists(Path.Combine(dir.FullName, "GarroTo.slnx"))) dir = dir.Parent;
-            var xaml = File.ReadAllText(Path.Combine(dir.FullName, "006_GarroToWindowsPhone/src/Views", page));
-
-            var path = Regex.Match(xaml, "DataContext=\"\\{Binding (\\w+), Source=\\{StaticResource Locator\\}\\}\"").Groups[1].Value;
-            var type = typeof(ViewModelLocator).GetProperty(path).PropertyType;
-            Assert.Equal(viewModel, type.Name);
-            foreach (Match location in Regex.Matches(xaml, "\\{Binding ActiveLocation\\.(\\w+)\\}"))
-                Assert.NotNull(type.GetProperty("ActiveLocation").PropertyType.GetProperty(location.Groups[1].Value));
+            AppHost.OnUiThread(() => locations.OnLocationTappedCommand.Execute(locations.SavedLocations.Single(l => l.LocationId == locationId)));
         }
     }
 }

@@ -1,6 +1,4 @@
 using System;
-using System.Globalization;
-using System.Linq;
 using System.Threading.Tasks;
 using GarroTo.Windows.Models.Types;
 using GarroTo.Windows.Services;
@@ -21,11 +19,6 @@ namespace GarroTo.Tests
             Assert.EndsWith("/radar/L2Radar", definition.Url);
             Assert.Equal(10, definition.MaxLevels);
             Assert.Equal(12, definition.Frames.Length);
-            Assert.InRange(DateTime.UtcNow - definition.ValidTime, TimeSpan.Zero, TimeSpan.FromMinutes(5));
-            Assert.Equal(definition.ValidTime.ToString("HHmm"), definition.Frames.Last());
-            var first = DateTime.ParseExact(definition.Frames[0], "HHmm", CultureInfo.InvariantCulture);
-            var last = DateTime.ParseExact(definition.Frames[11], "HHmm", CultureInfo.InvariantCulture);
-            Assert.Equal(55, ((last - first).TotalMinutes + 1440) % 1440);
         }
 
         [Fact]

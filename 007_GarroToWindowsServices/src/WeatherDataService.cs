@@ -410,8 +410,8 @@ namespace GarroTo.Windows.Services
 
                             // Only the first four daily forecasts, eight half-day entries, are
                             // checked. Later days get an empty list rather than null, so the Any
-                            // and Contains calls below never meet a null. With five daily
-                            // forecasts, days 0 to 3 can alarm and day 4 never does.
+                            // and Contains calls below never meet a null. Of the fifteen daily
+                            // forecasts, days 0 to 3 can alarm and days 4 to 14 never do.
                             halfdayModelDay.Alarms = loopCount < 4 ? GetWeatherAlarms(halfdayModelDay) : (new List<WeatherAlarmType>());
                             halfdayModelDay.HasWeatherAlarm = halfdayModelDay.Alarms.Any();
                             halfdayModelDay.HasWeatherAlarmRain = halfdayModelDay.Alarms.Contains(WeatherAlarmType.Rain);

@@ -556,15 +556,15 @@ namespace GarroTo.Windows.Phone.ViewModels
                     var location = _savedLocations[position];
 
                     // GetWeatherForLocation returns null when offline. The network is checked once
-                    // before this loop, but a drop mid-loop would make the next line throw, and
-                    // the catch below handles it.
+                    // before this loop, but a drop mid-loop makes the next line throw, before the
+                    // entry is touched, and the catch below handles it.
                     var updatedLocation = await GetWeatherForLocation(location);
+                    updatedLocation.LocationType = location.LocationType;
                     // Another broadcast may have moved or removed the entry during the await, so it
                     // is replaced where it is now; a removed entry ends this pass.
                     position = _savedLocations.IndexOf(location);
                     if (position < 0) break;
                     _savedLocations.RemoveAt(position);
-                    updatedLocation.LocationType = location.LocationType;
                     _savedLocations.Insert(position, updatedLocation);
                 }
                 // IsLoading is only reset on success; the early offline return and the catch leave
