@@ -4,7 +4,6 @@ using Windows.Storage;
 using GalaSoft.MvvmLight.Ioc;
 using Microsoft.Phone.Controls;
 using GarroTo.Windows.Contracts.Services;
-using Microsoft.Phone.Info;
 using Microsoft.Phone.Shell;
 using System.Windows;
 using System.Windows.Navigation;

@@ -1,6 +1,6 @@
 // Stands in for the push service that ElnoNix registers with: the firstrun ("Neon") service, which
-// hands a device a new APID, and the Device API, which stores a registration (the phone's channel,
-// the tags and the alias) under PUT api/apids/{apid} and drops it under DELETE. The Device API
+// hands a device a new APID, and the Device API, which stores a registration (the phone's channel
+// and the tags) under PUT api/apids/{apid} and drops it under DELETE. The Device API
 // takes the app key and secret of data.json's "push" entry as Basic credentials and answers any
 // other with 401. Registrations are kept in memory, readable by tests.
 using System;
@@ -18,7 +18,6 @@ namespace GarroTo.Stubs.Servers
     {
         public string Channel { get; set; }
         public List<string> Tags { get; set; }
-        public string Alias { get; set; }
     }
 
     public static partial class StubServer
@@ -38,8 +37,7 @@ namespace GarroTo.Stubs.Servers
                 PushRegistrations[apid] = new PushRegistration
                 {
                     Channel = (string)body["mpns_push_channel"],
-                    Tags = body["tags"]?.ToObject<List<string>>(),
-                    Alias = (string)body["alias"]
+                    Tags = body["tags"]?.ToObject<List<string>>()
                 };
                 return Results.Ok();
             });

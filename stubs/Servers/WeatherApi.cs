@@ -127,7 +127,6 @@ namespace GarroTo.Stubs.Servers
         {
             return new JObject
             {
-                ["Version"] = 1,
                 ["Key"] = key,
                 ["Type"] = key.EndsWith("_PC") ? "PostalCode" : "City",
                 ["LocalizedName"] = l["name"],
@@ -145,7 +144,6 @@ namespace GarroTo.Stubs.Servers
             detail["GeoPosition"] = new JObject { ["Latitude"] = l["lat"], ["Longitude"] = l["lon"] };
             detail["Details"] = new JObject
             {
-                ["Key"] = detail["Key"],
                 ["CanonicalLocationKey"] = l["key"],
                 ["StationCode"] = l["stationCode"],
                 ["Satellite"] = l["satellite"],
@@ -227,7 +225,6 @@ namespace GarroTo.Stubs.Servers
             var sun = w["daily"][0]["sun"];
             var conditions = new JObject
             {
-                ["LocalObservationDateTime"] = now.ToString("yyyy-MM-ddTHH:mm:sszzz", CultureInfo.InvariantCulture),
                 ["WeatherText"] = Phrase((int)c["icon"]),
                 ["WeatherIcon"] = c["icon"],
                 ["IsDayTime"] = now >= At(now, (string)sun[0]) && now < At(now, (string)sun[1]),
@@ -236,7 +233,6 @@ namespace GarroTo.Stubs.Servers
                 ["RelativeHumidity"] = c["humidity"],
                 ["Wind"] = new JObject { ["Direction"] = Direction((int)c["windDegrees"]), ["Speed"] = BothUnits((double)c["wind"], "speed") },
                 ["WindGust"] = new JObject { ["Speed"] = BothUnits((double)c["gust"], "speed") },
-                ["UVIndex"] = c["uvIndex"],
                 ["UVIndexText"] = UvText((int)c["uvIndex"]),
                 ["Visibility"] = BothUnits((double)c["visibility"], "distance"),
                 ["CloudCover"] = c["cloudCover"],
@@ -253,7 +249,6 @@ namespace GarroTo.Stubs.Servers
             return new JObject
             {
                 ["Icon"] = h["icon"],
-                ["IconPhrase"] = Phrase((int)h["icon"]),
                 ["ShortPhrase"] = Phrase((int)h["icon"]),
                 ["PrecipitationProbability"] = h["pop"],
                 ["ThunderstormProbability"] = h["tstorm"],
@@ -312,7 +307,6 @@ namespace GarroTo.Stubs.Servers
             return new JArray(Enumerable.Range(0, Math.Min(hours, h["temp"].Count())).Select(i => new JObject
             {
                 ["DateTime"] = Iso(start.AddHours(i)),
-                ["EpochDateTime"] = start.AddHours(i).ToUnixTimeSeconds(),
                 ["WeatherIcon"] = h["icon"][i],
                 ["IconPhrase"] = Phrase((int)h["icon"][i]),
                 ["Temperature"] = Measure((double)h["temp"][i], "temp", isMetric),
@@ -321,7 +315,6 @@ namespace GarroTo.Stubs.Servers
                 ["Wind"] = new JObject { ["Speed"] = Measure((double)h["wind"][i], "speed", isMetric), ["Direction"] = Direction((int)h["dir"][i]) },
                 ["WindGust"] = new JObject { ["Speed"] = Measure((double)h["gust"][i], "speed", isMetric) },
                 ["RelativeHumidity"] = h["humidity"][i],
-                ["UVIndex"] = h["uv"][i],
                 ["UVIndexText"] = UvText((int)h["uv"][i]),
                 ["PrecipitationProbability"] = h["pop"][i],
                 ["ThunderstormProbability"] = h["tstorm"][i],
@@ -345,7 +338,6 @@ namespace GarroTo.Stubs.Servers
                 {
                     ["Name"] = i["name"],
                     ["ID"] = i["id"],
-                    ["LocalDateTime"] = Iso(new DateTimeOffset(LocalNow(l).Date.AddHours(7), LocalNow(l).Offset)),
                     ["Value"] = i["value"],
                     ["Category"] = category,
                     ["CategoryValue"] = categoryValue,

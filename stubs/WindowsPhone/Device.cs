@@ -5,12 +5,6 @@ namespace System.Device.Location
     {
         public GeoCoordinate(double latitude, double longitude)
         {
-            Latitude = latitude;
-            Longitude = longitude;
         }
-
-        public double Latitude { get; set; }
-
-        public double Longitude { get; set; }
     }
 }

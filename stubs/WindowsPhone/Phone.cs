@@ -1,12 +1,10 @@
 // Stands in for the smaller Microsoft.Phone areas the built code calls:
 // Microsoft.Phone.Controls (the app's PhoneApplicationFrame, and the ThemeManager that ships
 // beside the SDK), Microsoft.Phone.Tasks (launchers: each one shown is printed and kept in
-// ShownTasks), Microsoft.Phone.Info and Microsoft.Phone.Net.NetworkInformation (network
-// availability from GARROTO_NETWORK, see README).
+// ShownTasks) and Microsoft.Phone.Net.NetworkInformation (network availability from
+// GARROTO_NETWORK, see README).
 using System;
 using System.Collections.Generic;
-using System.Security.Cryptography;
-using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
@@ -18,7 +16,9 @@ namespace Microsoft.Phone.Controls
     {
         public JournalEntry RemoveBackEntry()
         {
-            return BackStack.Count == 0 ? null : new JournalEntry(BackStack.Pop());
+            if (BackStack.Count == 0) return null;
+            BackStack.Pop();
+            return new JournalEntry();
         }
     }
 
@@ -87,24 +87,6 @@ namespace Microsoft.Phone.Tasks
         public void Show()
         {
             ShownTasks.Add(this, "media player: " + Media);
-        }
-    }
-}
-
-namespace Microsoft.Phone.Info
-{
-    public static class DeviceExtendedProperties
-    {
-        /// <summary>"DeviceUniqueId" is a 20-byte id of this machine.</summary>
-        public static bool TryGetValue(string propertyName, out object propertyValue)
-        {
-            propertyValue = null;
-            if (propertyName != "DeviceUniqueId")
-            {
-                return false;
-            }
-            propertyValue = SHA1.HashData(Encoding.UTF8.GetBytes(Environment.MachineName));
-            return true;
         }
     }
 }

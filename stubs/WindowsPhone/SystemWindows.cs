@@ -25,7 +25,7 @@ namespace System.Windows
             Current = this;
             Host = new SilverlightHost();
             ApplicationLifetimeObjects = new List<object>();
-            Resources = new ResourceDictionary { { "PhoneAccentColor", new Color { A = 255, R = 0x1B, G = 0xA1, B = 0xE2 } } };
+            Resources = new ResourceDictionary { { "PhoneAccentColor", new Color { A = 255 } } };
             // The phone creates this folder of the app's local store at install.
             using (var store = System.IO.IsolatedStorage.IsolatedStorageFile.GetUserStoreForApplication())
             {
@@ -62,30 +62,23 @@ namespace System.Windows
 
         internal static void OnUnhandledException(Exception exception)
         {
-            var args = new ApplicationUnhandledExceptionEventArgs(exception, false);
             var application = Current;
             if (application != null && application.UnhandledException != null)
             {
-                application.UnhandledException(application, args);
+                application.UnhandledException(application, new ApplicationUnhandledExceptionEventArgs(exception));
             }
-            if (!args.Handled)
-            {
-                Console.Error.WriteLine("Unhandled exception on the UI thread: " + exception);
-            }
+            Console.Error.WriteLine("Unhandled exception on the UI thread: " + exception);
         }
     }
 
     public class ApplicationUnhandledExceptionEventArgs : EventArgs
     {
-        public ApplicationUnhandledExceptionEventArgs(Exception ex, bool handled)
+        public ApplicationUnhandledExceptionEventArgs(Exception ex)
         {
             ExceptionObject = ex;
-            Handled = handled;
         }
 
         public Exception ExceptionObject { get; set; }
-
-        public bool Handled { get; set; }
     }
 
     public class ResourceDictionary : Dictionary<object, object>
@@ -320,12 +313,6 @@ namespace System.Windows.Navigation
 
     public sealed class JournalEntry
     {
-        public JournalEntry(Uri source)
-        {
-            Source = source;
-        }
-
-        public Uri Source { get; private set; }
     }
 }
 

@@ -28,19 +28,13 @@ namespace System.Windows.Media
     public struct Color
     {
         public byte A { get; set; }
-
-        public byte R { get; set; }
-
-        public byte G { get; set; }
-
-        public byte B { get; set; }
     }
 
     public static class Colors
     {
         public static Color White
         {
-            get { return new Color { A = 255, R = 255, G = 255, B = 255 }; }
+            get { return new Color { A = 255 }; }
         }
     }
 
@@ -52,20 +46,14 @@ namespace System.Windows.Media
     {
         public SolidColorBrush(Color color)
         {
-            Color = color;
         }
-
-        public Color Color { get; set; }
     }
 
     public class FontFamily
     {
         public FontFamily(string familyName)
         {
-            Source = familyName;
         }
-
-        public string Source { get; private set; }
     }
 
     public class Transform
@@ -105,10 +93,7 @@ namespace System.Windows.Media.Imaging
 
         public BitmapImage(Uri uriSource)
         {
-            UriSource = uriSource;
         }
-
-        public Uri UriSource { get; set; }
 
         public int DecodePixelWidth { get; set; }
 

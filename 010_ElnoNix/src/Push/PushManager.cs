@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.Contracts;
 using System.Threading.Tasks;
-using Microsoft.Phone.Info;
 using ElnoNix.Push.Utilities;
 using ElnoNix.Util;
 

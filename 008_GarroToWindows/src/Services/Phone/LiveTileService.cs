@@ -13,7 +13,6 @@ using Microsoft.Phone.Scheduler;
 using GalaSoft.MvvmLight.Messaging;
 using Microsoft.Phone.Shell;
 using System.IO;
-using Microsoft.Phone.Info;
 using System.Windows.Threading;
 using System.Windows;
 
