@@ -4,11 +4,12 @@ using GarroTo.Windows.Contracts.Services;
 using GarroTo.Windows.Contracts.ViewModels;
 using GarroTo.Windows.Models.Types;
 using GarroTo.Windows.Phone.ViewModels;
+using Microsoft.Phone.Shell;
 using Xunit;
 
 namespace GarroTo.Tests
 {
-    /// <summary>006's start: App with its Locator, Launching, and a launch from a secondary tile.</summary>
+    /// <summary>006's start: App with its Locator, Launching, the resume, and a launch from a secondary tile.</summary>
     [Collection("server")]
     public class AppStartTests
     {
@@ -34,6 +35,19 @@ namespace GarroTo.Tests
             Assert.Equal(sessions + 1, FlurryWP8SDK.Api.Sessions.Count);
             Assert.NotNull(((GarroTo.Windows.Services.ElnoNixPushNotificationService)SimpleIoc.Default.GetInstance<IPushNotificationService>()).RegistrationListener);
             Assert.Equal("/Views/MainPage.xaml", Windows.Phone.App.RootFrame.CurrentSource.ToString());
+        }
+
+        [Fact]
+        public void ComingBackAfterDeactivationSetsUpTrackingAgain()
+        {
+            AppHost.Clean();
+            AppHost.Start();
+            var sessions = FlurryWP8SDK.Api.Sessions.Count;
+
+            AppHost.OnUiThread(() => PhoneApplicationService.Current.RaiseDeactivated());
+            AppHost.OnUiThread(() => PhoneApplicationService.Current.RaiseActivated());
+
+            Assert.Equal(sessions + 1, FlurryWP8SDK.Api.Sessions.Count);
         }
 
         [Fact]

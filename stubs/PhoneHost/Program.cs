@@ -2,6 +2,7 @@
 // server replacement, reads the app's manifest (WMAppManifest.xml), creates App on the UI thread,
 // raises Launching and navigates the root frame to the start page. A word then asks for more:
 //   deactivate | close       raise Deactivated, or Closing, after the start
+//   activate                 raise Deactivated, then Activated, as when the user comes back
 //   tile LOCATIONID          launch from a secondary tile's URI (?locationId=) instead
 //   agent                    run the background agent's OnInvoke as the phone's scheduler would
 // It prints what the app did.
@@ -58,6 +59,12 @@ namespace GarroTo.Stubs.PhoneHost
                 Thread.Sleep(TimeSpan.FromSeconds(2));
                 Console.WriteLine("After " + word + ": app terminated " + Application.Current.IsTerminated);
                 PrintTiles();
+            }
+            if (word == "activate")
+            {
+                OnUiThread(() => PhoneApplicationService.Current.RaiseDeactivated());
+                OnUiThread(() => PhoneApplicationService.Current.RaiseActivated());
+                Console.WriteLine("After deactivate and activate: tracking sessions " + FlurryWP8SDK.Api.Sessions.Count);
             }
             return 0;
         }
