@@ -88,8 +88,8 @@ namespace GarroTo.Windows.Phone.Views
 
          string nickname = NicknameTextBox.Text;
 
-         // Commands may not exist yet if the shared view model was never initialized, so they are
-         // created before use.
+         // The view model makes its commands when it is created; Initialize makes them again if
+         // they are missing.
          if (_viewModel.OnSetNicknameCommand == null)
          {
             _viewModel.Initialize();

@@ -38,7 +38,8 @@ namespace GarroTo.Windows.Phone.Views
 
         private void AddLocationButton_OnTap(object sender, System.Windows.Input.GestureEventArgs e)
         {
-            // Commands stay null until Initialize runs, so it is called lazily before first use.
+            // The view model makes its commands when it is created; Initialize makes them again if
+            // they are missing.
             if(_viewModel.OnLocationTappedCommand == null)
             {
                 _viewModel.Initialize();
