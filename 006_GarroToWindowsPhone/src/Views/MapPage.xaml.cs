@@ -41,7 +41,7 @@ namespace GarroTo.Windows.Phone.Views
     /// <summary>
     /// Plain pin data with no change notification.
     /// </summary>
-    class PushPinWP7 
+    public class PushPinWP7 
     {
         public GeoCoordinate Coordinate { set; get; }
         public string DisplayName { set; get; }
