@@ -77,6 +77,12 @@ namespace GarroTo.Windows.Phone.Controls
 
         private void OnAdvertisementPropertyChanged(AdvertisementModel newValue)
         {
+            // A cleared model (a binding or DataContext set back to null) leaves the ad as it is.
+            if (newValue == null)
+            {
+                return;
+            }
+
             // AdManager.parameters is shared across every instance of this control. Each property
             // change adds to the same parameter set.
             AdManager.parameters.serverUrl = newValue.ServerUrl;

@@ -17,8 +17,8 @@ namespace GarroTo.Windows.Phone.Controls
     public partial class MinuteCastCircleControl : UserControl
     {
         /// <summary>
-        /// Changing ItemSource rebuilds the chart's data and palette through the static
-        /// ApplyItemSource, so the last-constructed control's chart gets the update.
+        /// Changing ItemSource rebuilds this control's chart data and palette through
+        /// ApplyItemSource.
         /// </summary>
         public static readonly DependencyProperty ItemSourceProperty =
         DependencyProperty.Register(
@@ -42,7 +42,7 @@ namespace GarroTo.Windows.Phone.Controls
 
         private static void ItemSourceChanged(DependencyObject source, System.Windows.DependencyPropertyChangedEventArgs e)
         {
-            ApplyItemSource((ObservableCollection<MinuteCastIntervalModel>)e.NewValue);
+            ((MinuteCastCircleControl)source).ApplyItemSource((ObservableCollection<MinuteCastIntervalModel>)e.NewValue);
         }
 
         public static readonly DependencyProperty HoleSizeProperty =
@@ -50,7 +50,7 @@ namespace GarroTo.Windows.Phone.Controls
             "HoleSize",
             typeof(double),
             typeof(MinuteCastCircleControl),
-            new PropertyMetadata(0.75d));
+            new PropertyMetadata(0.75d, (d, e) => ((MinuteCastCircleControl)d)._pieChart.HoleSize = (double)e.NewValue));
 
         public double HoleSize
         {
@@ -60,10 +60,8 @@ namespace GarroTo.Windows.Phone.Controls
             }
             set
             {
+                // The property's callback passes the value on to the chart, however it is set.
                 SetValue(HoleSizeProperty, value);
-                // Only a direct set from code reaches the chart; a binding or style calls SetValue
-                // directly and bypasses this line.
-                _pieChart.HoleSize = value;
             }
         }
 
@@ -72,7 +70,7 @@ namespace GarroTo.Windows.Phone.Controls
             "ChartWidth",
             typeof(int),
             typeof(MinuteCastCircleControl),
-            new PropertyMetadata(100));
+            new PropertyMetadata(100, (d, e) => ((MinuteCastCircleControl)d)._pieChart.Width = (int)e.NewValue));
 
         public int ChartWidth
         {
@@ -83,7 +81,6 @@ namespace GarroTo.Windows.Phone.Controls
             set
             {
                 SetValue(ChartWidthProperty, value);
-                _pieChart.Width = value;
             }
         }
 
@@ -92,7 +89,7 @@ namespace GarroTo.Windows.Phone.Controls
             "ChartHeight",
             typeof(int),
             typeof(MinuteCastCircleControl),
-            new PropertyMetadata(100));
+            new PropertyMetadata(100, (d, e) => ((MinuteCastCircleControl)d)._pieChart.Height = (int)e.NewValue));
 
         public int ChartHeight
         {
@@ -103,20 +100,15 @@ namespace GarroTo.Windows.Phone.Controls
             set
             {
                 SetValue(ChartHeightProperty, value);
-                _pieChart.Height = value;
             }
         }
 
         #region Properties
 
         private readonly System.Windows.Threading.DispatcherTimer _timer = new System.Windows.Threading.DispatcherTimer();
-        /// <summary>
-        /// Static so the static ApplyItemSource can reach it; with two instances alive, both write
-        /// to the chart of whichever was constructed last.
-        /// </summary>
-        private static PieChart _pieChart;
+        private PieChart _pieChart;
         private MainViewModel _viewModel = null;
-        private static DataItemCollection _dataItemCollection;
+        private DataItemCollection _dataItemCollection;
         private int currentSummaryIndex;
         #endregion
 
@@ -131,6 +123,9 @@ namespace GarroTo.Windows.Phone.Controls
             Chart.ItemUnselected += PieChartItemUnselected;
             MinuteCastDial.OnMouseLeftButtonDown += OnMinuteCastDialItemSelected;
             Loaded += OnLoaded;
+            // The view model outlives the control, so the handler that OnLoaded adds is removed
+            // when the control leaves the screen; OnLoaded adds it again when it comes back.
+            Unloaded += (sender, e) => { if (_viewModel != null) _viewModel.PropertyChanged -= OnViewModelPropertyChanged; };
         }
 
         #endregion
@@ -194,7 +189,7 @@ namespace GarroTo.Windows.Phone.Controls
         /// <summary>
         /// A null source leaves the chart's previous data and palette untouched.
         /// </summary>
-        public static void ApplyItemSource(ObservableCollection<MinuteCastIntervalModel> intervals)
+        public void ApplyItemSource(ObservableCollection<MinuteCastIntervalModel> intervals)
         {
             if (intervals == null)
                 return;
@@ -289,10 +284,10 @@ namespace GarroTo.Windows.Phone.Controls
         private void MinuteCastDialKnob_OnMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
             var angle = MinuteCastDial.Value;
-            // Inverse of the Id * 3 + 1 mapping: a dial value of 16 gives 16 / 3 + 1, about 6.33,
-            // truncated to piece 6 below.
-            _viewModel.ActiveMinuteCastAngle = (angle / 3) + 1;
-            var p = (int)_viewModel.ActiveMinuteCastAngle;
+            // The angle stays in degrees, as everywhere else; the chart's piece is one past the
+            // 3-degree slice, so a dial value of 16 gives 16 / 3 + 1, about 6.33, truncated to 6.
+            _viewModel.ActiveMinuteCastAngle = angle;
+            var p = (int)(angle / 3) + 1;
 
             Chart.plotter.PieceSelected(p);
         }

@@ -212,6 +212,11 @@ namespace GarroTo.Windows.Phone.Views
 
         private void ForecstListBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            // Deselecting (below, or when the items are replaced) raises the event with no item.
+            if (e.AddedItems.Count == 0)
+            {
+                return;
+            }
             var forecastModel = e.AddedItems[0] as ForecastModel;
             if (forecastModel == null)
             {
@@ -226,11 +231,15 @@ namespace GarroTo.Windows.Phone.Views
             SimpleIoc.Default.GetInstance<INavigationService>().Navigate("ForecastDetails");
 
             // Deselect the current item
-            ForecstListBox.SelectedItem = 0;
+            ForecstListBox.SelectedIndex = -1;
         }
 
         private void ListBoxHourly_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            if (e.AddedItems.Count == 0)
+            {
+                return;
+            }
             var hourlyModel = e.AddedItems[0] as HourlyModel;
             if (hourlyModel == null)
             {
@@ -245,7 +254,7 @@ namespace GarroTo.Windows.Phone.Views
             SimpleIoc.Default.GetInstance<INavigationService>().Navigate("HourlyDetails");
 
             // Deselect the current item
-            ListBoxHourly.SelectedItem = 0;
+            ListBoxHourly.SelectedIndex = -1;
         }
 
         #region location handlers

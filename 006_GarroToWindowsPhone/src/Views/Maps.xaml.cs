@@ -87,9 +87,11 @@ namespace GarroTo.Windows.Phone.Views
 
 			this._viewModel.Advertisement480X80.Section = "maps-detail";
 
-			// These subscriptions and the timer are set up on every navigation to the page.
+			// These subscriptions and the timer are set up on every navigation to the page;
+			// OnNavigatedFrom removes the subscriptions, so the progress bar catches up here.
 			_viewModel.PropertyChanged += MainViewModelPropertyChangedCallback;
 			_viewModel.TileLayers.CollectionChanged += OnTileLayersCollectionChanged;
+			LoadingProgressBar.Visibility = this._viewModel.IsLoading ? Visibility.Visible : Visibility.Collapsed;
 
 			this._isAnimating = false;
 
@@ -116,6 +118,14 @@ namespace GarroTo.Windows.Phone.Views
 				this._animationTimer.Stop();
 
 				this._isAnimating = false;
+			}
+
+			// The view model outlives the page, so its handlers go; OnNavigatedTo adds them again
+			// and OnLoaded rebuilds the layers.
+			if (this._viewModel != null)
+			{
+				this._viewModel.PropertyChanged -= MainViewModelPropertyChangedCallback;
+				this._viewModel.TileLayers.CollectionChanged -= OnTileLayersCollectionChanged;
 			}
 
 			base.OnNavigatedFrom(e);
@@ -322,9 +332,12 @@ namespace GarroTo.Windows.Phone.Views
 					LoadingProgressBar.Visibility = show ? Visibility.Visible : Visibility.Collapsed;
 					break;
 				case "TileLayers":
-					// The view model's TileLayers property being replaced causes the layers to be
-					// appended again to MapsControl.
+					// A replaced TileLayers collection: its changes are followed from now on, and the
+					// map's layers are rebuilt from it with the newest frame shown.
+					this._viewModel.TileLayers.CollectionChanged -= OnTileLayersCollectionChanged;
+					this._viewModel.TileLayers.CollectionChanged += OnTileLayersCollectionChanged;
 					this.ApplyTileLayers();
+					this.SetMostRecentTileLayer();
 					break;
 			}
 		}
@@ -365,6 +378,11 @@ namespace GarroTo.Windows.Phone.Views
 			{
 				return;
 			}
+
+			// Start again from the pin layer alone, as Loaded fires again when the page is
+			// returned to.
+			this.MapsControl.Children.Clear();
+			this.MapsControl.Children.Add(this.PushPinItemsControl);
 
 			// store the index of the first tile, (slider thumb, or radar tile)
 			this._firstTileLayerIndex = MapsControl.Children.Count - 1;

@@ -42,8 +42,20 @@ namespace GarroTo.Windows.Phone.Views
                 (ApplicationBar.Buttons[1] as ApplicationBarIconButton).IsEnabled = true;
                 (ApplicationBar.Buttons[0] as ApplicationBarIconButton).Text = AppResources.circle;
                 (ApplicationBar.Buttons[1] as ApplicationBarIconButton).Text = AppResources.List;
+                // Removed first, in case the page was left and shown again during the lookup.
+                _viewModel.PropertyChanged -= OnPropertyChanged;
                 _viewModel.PropertyChanged += OnPropertyChanged;
             }
+        }
+        protected override void OnNavigatedFrom(System.Windows.Navigation.NavigationEventArgs e)
+        {
+            // The view model outlives the page; OnLoaded adds the handler again when the page is
+            // shown again.
+            if (_viewModel != null)
+            {
+                _viewModel.PropertyChanged -= OnPropertyChanged;
+            }
+            base.OnNavigatedFrom(e);
         }
         /// <summary>
         /// Handles back key press.
@@ -55,7 +67,11 @@ namespace GarroTo.Windows.Phone.Views
             // box and closes the list instead of leaving the page.
             if (this.MinuteCastSearchResultsListBox.Visibility == Visibility.Visible)
             {
-                MinuteCastAddressTextBox.Text = _viewModel.ActiveLocation.Address;
+                // With no active location yet there is no address to restore.
+                if (_viewModel.ActiveLocation != null)
+                {
+                    MinuteCastAddressTextBox.Text = _viewModel.ActiveLocation.Address;
+                }
                 MinuteCastSearchResultsListBox.Visibility = Visibility.Collapsed;
                 e.Cancel = true;
             }

@@ -28,8 +28,21 @@ namespace GarroTo.Windows.Phone.Views
             if (_viewModel != null)
             {
                 await _viewModel.GetStreetAddressFromLatLong();
+                // Removed first, in case the page was left and shown again during the lookup.
+                _viewModel.PropertyChanged -= OnPropertyChanged;
                 _viewModel.PropertyChanged += OnPropertyChanged;
             }
+        }
+
+        protected override void OnNavigatedFrom(System.Windows.Navigation.NavigationEventArgs e)
+        {
+            // The view model outlives the page; OnLoaded adds the handler again when the page is
+            // shown again.
+            if (_viewModel != null)
+            {
+                _viewModel.PropertyChanged -= OnPropertyChanged;
+            }
+            base.OnNavigatedFrom(e);
         }
 
         private void OnPropertyChanged(object sender, PropertyChangedEventArgs e)

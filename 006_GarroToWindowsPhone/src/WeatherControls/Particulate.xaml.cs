@@ -25,6 +25,11 @@ namespace GarroTo.Windows.Phone.WeatherControls
         {
             InitializeComponent();
             DesignerProperties.GetIsInDesignMode(this);
+            // The particle moves on the static Rendering event only while it is on screen: a
+            // particle that is cleared away, or whose page is left, lets go of the event, and one
+            // that is shown again takes it up once more.
+            Loaded += (sender, e) => CompositionTarget.Rendering += MoveSnowFlake;
+            Unloaded += (sender, e) => CompositionTarget.Rendering -= MoveSnowFlake;
         }
 
         public void SetInitialProperties(int stageWidth, int stageHeight)
@@ -56,10 +61,6 @@ namespace GarroTo.Windows.Phone.WeatherControls
             Height = 5 * scale;
             
             Opacity = alpha;
-
-            // Each call adds another Rendering handler, so the particle moves once per handler on
-            // every frame.
-            CompositionTarget.Rendering += MoveSnowFlake;
         }
 
         private void MoveSnowFlake(object sender, EventArgs e)
