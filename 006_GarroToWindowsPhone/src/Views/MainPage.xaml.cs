@@ -83,9 +83,13 @@ namespace GarroTo.Windows.Phone.Views
 
         protected override void OnNavigatedFrom(NavigationEventArgs e)
         {
-            // The ad refresh stops when the user leaves the page. It is started again from
-            // OnLoaded.
+            // The ad refresh stops, and the view model's handler is removed, when the user leaves
+            // the page. OnLoaded starts both again.
             _adRefreshTimer.Stop();
+            if (_viewModel != null)
+            {
+                _viewModel.PropertyChanged -= OnViewModelPropertyChanged;
+            }
             base.OnNavigatedFrom(e);
         }
 

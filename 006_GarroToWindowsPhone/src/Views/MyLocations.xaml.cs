@@ -31,9 +31,20 @@ namespace GarroTo.Windows.Phone.Views
 
             if (_viewModel != null)
             {
-                // Each navigation to the page adds another handler; they are never removed here.
+                // Each navigation to the page adds the handler, and OnNavigatedFrom removes it, so
+                // the progress bar catches up with what changed while the page was away.
                 _viewModel.PropertyChanged += OnPropertyChanged;
+                LoadingProgressBar.Visibility = _viewModel.IsLoading ? Visibility.Visible : Visibility.Collapsed;
             }
+        }
+
+        protected override void OnNavigatedFrom(NavigationEventArgs e)
+        {
+            if (_viewModel != null)
+            {
+                _viewModel.PropertyChanged -= OnPropertyChanged;
+            }
+            base.OnNavigatedFrom(e);
         }
 
         private void AddLocationButton_OnTap(object sender, System.Windows.Input.GestureEventArgs e)

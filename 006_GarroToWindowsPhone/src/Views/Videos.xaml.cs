@@ -35,9 +35,17 @@ namespace GarroTo.Windows.Phone.Views
 
             _viewModel.GetVideos();
 
-            // A new handler is added on every navigation and never removed, so repeat visits stack
-            // handlers.
+            // The handler is added on every navigation and removed in OnNavigatedFrom.
             _viewModel.PropertyChanged += OnPropertyChanged;
+        }
+
+        protected override void OnNavigatedFrom(NavigationEventArgs e)
+        {
+            if (_viewModel != null)
+            {
+                _viewModel.PropertyChanged -= OnPropertyChanged;
+            }
+            base.OnNavigatedFrom(e);
         }
 
         private void VideosListBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
