@@ -1,3 +1,5 @@
+using System.IO;
+using System.Runtime.Serialization;
 using GarroTo.Windows.Api.Common.Measurements;
 using Xunit;
 
@@ -59,6 +61,27 @@ namespace GarroTo.Tests
 
             Assert.Equal(6.214, converted.Data.Value, 3);
             Assert.Equal("6 mi", converted.ToString());
+        }
+
+        /// <summary>The data-contract serializer (the settings store's) writes a measurement and reads it back without running its constructors.</summary>
+        private static T RoundTrip<T>(T measurement)
+        {
+            var xml = new MemoryStream();
+            new DataContractSerializer(typeof(T)).WriteObject(xml, measurement);
+            xml.Position = 0;
+            return (T)new DataContractSerializer(typeof(T)).ReadObject(xml);
+        }
+
+        [Fact]
+        public void MeasurementsReadBackThroughDataContractShowTheirValue()
+        {
+            var length = new LinearMeasurement(12.6f, LinearType.Kilometer);
+
+            Assert.Equal("22°", RoundTrip(new Temperature(21.6f, TemperatureType.Celsius)).ToString());
+            Assert.Equal("1013.25 mb", RoundTrip(new PressureMeasurement(1013.25f, PressureType.Millibars)).DisplayValue);
+            Assert.Equal("13 km", RoundTrip(length).DisplayValue);
+            Assert.True(RoundTrip(length).Equals(length));
+            Assert.Equal(length.GetHashCode(), RoundTrip(length).GetHashCode());
         }
     }
 }

@@ -56,7 +56,7 @@ namespace GarroTo.Windows.Api.Common.Measurements
         public float? Data { get; set; }
         [DataMember]
         public LinearType DistanceType { get; set; }
-        public string DisplayFormat { get { return _displayFormat; } set { _displayFormat = value; } }
+        public string DisplayFormat { get { return _displayFormat ?? "{0:0} {2}"; } set { _displayFormat = value; } }
         /// <summary>
         /// DisplayValue is a DataMember so that serialized output carries the text. Its setter
         /// ignores the value, because the text is always rebuilt from Data, the format and the
@@ -67,11 +67,12 @@ namespace GarroTo.Windows.Api.Common.Measurements
         {
             get
             {
-                // If Data is null or the format is null, the result is an empty string and
-                // string.Format is never called.
-                if (this.Data.HasValue && this.Converter != null && _displayFormat != null)
+                // If Data is null, the result is an empty string and string.Format is never
+                // called. A null format (as the data-contract serializer leaves it) gives the
+                // default.
+                if (this.Data.HasValue && this.Converter != null)
                 {
-                    return string.Format(_displayFormat, this.Data, this.Converter.Symbol, this.Converter.Abbreviation);
+                    return string.Format(this.DisplayFormat, this.Data, this.Converter.Symbol, this.Converter.Abbreviation);
                 }
                 else
                 {
@@ -247,8 +248,7 @@ namespace GarroTo.Windows.Api.Common.Measurements
         }
 
         /// <summary>
-        /// Uses the same fields as Equals, so equal objects get equal hashes. DisplayFormat must
-        /// not be null here.
+        /// Uses the same fields as Equals, so equal objects get equal hashes.
         /// </summary>
         public override int GetHashCode()
         {

@@ -43,7 +43,7 @@ namespace GarroTo.Windows.Api.Common.Measurements
         public float? Data { get; set; }
         [DataMember]
         public PressureType PressureMeasurementType { get; set; }
-        public string DisplayFormat { get { return _displayFormat; } set { _displayFormat = value; } }
+        public string DisplayFormat { get { return _displayFormat ?? "{0:0.00} {2}"; } set { _displayFormat = value; } }
         /// <summary>
         /// This is serialized only as text. The setter ignores what it is given, because the value
         /// is always rebuilt by ToString.
@@ -116,11 +116,12 @@ namespace GarroTo.Windows.Api.Common.Measurements
 
         public override string ToString()
         {
-            // Returns an empty string when there is no value, no converter or no format, so
-            // display never fails on a null Data.
-            if (this.Data.HasValue && this.Converter != null && _displayFormat != null)
+            // Returns an empty string when there is no value or no converter, so display never
+            // fails on a null Data. A null format (as the data-contract serializer leaves it)
+            // gives the default.
+            if (this.Data.HasValue && this.Converter != null)
             {
-                return string.Format(_displayFormat, this.Data, this.Converter.Symbol, this.Converter.Abbreviation);
+                return string.Format(this.DisplayFormat, this.Data, this.Converter.Symbol, this.Converter.Abbreviation);
             }
             else
             {

@@ -33,7 +33,7 @@ namespace GarroTo.Windows.Api.Common.Measurements
         /// data-contract serialization.
         /// </summary>
         public string DisplayFormat {
-            get { return _displayFormat;}
+            get { return _displayFormat ?? "{0:0}{1}";}
             set { _displayFormat = value; }
         }
 
@@ -132,9 +132,10 @@ namespace GarroTo.Windows.Api.Common.Measurements
         }
 
         public override string ToString() {
-            // This returns an empty string when the reading is missing or the format is null. The
-            // format receives value, symbol and abbreviation as slots 0, 1 and 2.
-            return (Data != null && Converter != null && _displayFormat != null) ? string.Format(_displayFormat, Data, Converter.Symbol, Converter.Abbreviation) : string.Empty;
+            // This returns an empty string when the reading is missing; a null format (as the
+            // data-contract serializer leaves it) gives the default. The format receives value,
+            // symbol and abbreviation as slots 0, 1 and 2.
+            return (Data != null && Converter != null) ? string.Format(DisplayFormat, Data, Converter.Symbol, Converter.Abbreviation) : string.Empty;
         }
 
         /// <summary>

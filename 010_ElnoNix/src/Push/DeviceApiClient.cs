@@ -140,6 +140,7 @@ namespace ElnoNix.Push
                 if (res != null)
                 {
                     int statusCode = (int)res.StatusCode;
+                    res.Dispose();
                     // If the server returns a 40x result, the request succeeded but there was another issue such as authentication
                     // so we cannot retry.  Otherwise, the request should be retried.
                     if (statusCode >= 400 && statusCode < 500)
@@ -234,6 +235,7 @@ namespace ElnoNix.Push
                 if (res != null)
                 {
                     int statusCode = (int)res.StatusCode;
+                    res.Dispose();
 
                     // If the server returns a 40x result, the request succeeded but there was another issue such as authentication
                     // so we cannot retry.  Otherwise, the request should be retried.
