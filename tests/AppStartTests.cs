@@ -50,6 +50,22 @@ namespace GarroTo.Tests
             Assert.Equal(sessions + 1, FlurryWP8SDK.Api.Sessions.Count);
         }
 
+        /// <summary>A page type, as a caller of Navigate(Type, parameter) passes it: its name is the page's.</summary>
+        private sealed class Settings
+        {
+        }
+
+        [Fact]
+        public void NavigatingByAPageTypeOpensThatPage()
+        {
+            AppHost.Clean();
+            AppHost.Start();
+
+            AppHost.OnUiThread(() => ((Windows.Phone.Services.NavigationService)SimpleIoc.Default.GetInstance<INavigationService>()).Navigate(typeof(Settings), ".xaml"));
+
+            Assert.Equal("/Views/Settings.xaml", Windows.Phone.App.RootFrame.CurrentSource.ToString());
+        }
+
         [Fact]
         public void LaunchFromASecondaryTileMakesItsLocationActive()
         {

@@ -199,6 +199,63 @@ namespace GarroTo.Tests
 
             Assert.True(Phone.WaitFor(() => failed));
             Assert.Equal("349727 347810 623", Ui(() => string.Join(" ", locations.SavedLocations.Select(l => l.LocationId))));
+            Assert.False(Ui(() => locations.IsLoading));
+        }
+
+        [Fact]
+        public void AStartWithoutANetworkEndsTheListsLoading()
+        {
+            AppHost.Clean(AppHost.Location("349727", LocationType.Home), AppHost.Location("347810"));
+            Environment.SetEnvironmentVariable("GARROTO_NETWORK", "off");
+
+            var locations = AppHost.Start().LocationViewModel;
+
+            Assert.True(Phone.WaitFor(() => locations.ActiveLocation != null));
+            Assert.False(Ui(() => locations.IsLoading));
+        }
+
+        [Fact]
+        public void AnAddressChosenAfterTheNetworkDropsIsSavedAndShown()
+        {
+            AppHost.Clean(AppHost.Location("349727", LocationType.Home));
+            var locations = AppHost.Start().LocationViewModel;
+            Assert.True(Phone.WaitFor(() => locations.ActiveLocation != null));
+
+            // The address's place was found; the network drops before its weather is fetched.
+            Environment.SetEnvironmentVariable("GARROTO_NETWORK", "off");
+            AppHost.OnUiThread(async () => await locations.AddLocation(39.7392, -104.9903, "1437 Bannock St, Denver, CO 80202"));
+
+            Assert.True(Phone.WaitFor(() => locations.ActiveLocation.LocationId == "347810"));
+            Assert.Equal(2, Stored("NumberOfLocations"));
+            Assert.Equal("1437 Bannock St, Denver, CO 80202", Stored("location1.Address"));
+        }
+
+        [Fact]
+        public void WithFollowMeOffLocateMeSavesAndShowsThePlaceAndAFixAtAnUnsavedPlaceChangesNothing()
+        {
+            AppHost.Clean(AppHost.Location("349727", LocationType.Home));
+            // Home was found by a search: the app saves it with no raw GPS position.
+            IsolatedStorageSettings.ApplicationSettings["location0.LatitudeRaw"] = null;
+            IsolatedStorageSettings.ApplicationSettings["location0.LongitudeRaw"] = null;
+            IsolatedStorageSettings.ApplicationSettings["IsGpsEnabled"] = true;
+            Environment.SetEnvironmentVariable("GARROTO_GPS", "39.74,-104.99");
+            var locations = AppHost.Start().LocationViewModel;
+            Assert.True(Phone.WaitFor(() => locations.ActiveLocation != null));
+
+            AppHost.OnUiThread(() => locations.OnLocateMeGpsCommand.Execute(null));
+
+            Assert.True(Phone.WaitFor(() => 2.Equals(Stored("NumberOfLocations"))));
+            Assert.True(Phone.WaitFor(() => locations.ActiveLocation.LocationId == "347810"));
+
+            // The phone moves to Lyon, saved nowhere: its fix comes in without the user asking.
+            var located = false;
+            Messenger.Default.Register<LogBufferChangedMessage>(this, m => located |= m.LogBuffer.Last().Contains("User located at latitude: 45.76"));
+            Environment.SetEnvironmentVariable("GARROTO_GPS", "45.76,4.84");
+            AppHost.OnUiThread(() => Messenger.Default.Send(new LocateMeGpsMessage { LocateMe = true, UserInitiated = false }));
+
+            Assert.True(Phone.WaitFor(() => located));
+            Assert.Equal("347810", Ui(() => locations.ActiveLocation.LocationId));
+            Assert.False(Ui(() => locations.SavedLocations[0].LocationType.HasFlag(LocationType.Gps)));
         }
 
         [Fact]

@@ -26,6 +26,9 @@ namespace GarroTo.Tests
             Assert.Equal(new[] { "Winter Storm Warning", "Wind Advisory" }, group.AlertsGroupItems.Select(a => a.Title));
             Assert.Equal("/Assets/AlertIcons/WSW.jpg", group.AlertsGroupItems[0].ThumbnailUrl);
             Assert.All(group.AlertsGroupItems.SelectMany(a => a.Areas), area => Assert.StartsWith("until ", area.EndTimeDescription));
+            // Brooklyn's warning ends six hours before Manhattan's: each area shows its own end.
+            var warning = group.AlertsGroupItems[0].Areas;
+            Assert.NotEqual(warning[0].EndTimeDescription, warning[1].EndTimeDescription);
 
             // Denver has no alerts: the list of the new active location is empty.
             Activate(locator, "347810");
@@ -81,6 +84,24 @@ namespace GarroTo.Tests
             AppHost.OnUiThread(() => maps.SetRadarActive());
             Assert.True(Settled(() => maps.TileLayers.Count == 5 && maps.TileLayers.All(l => l.TileSource.Contains("/radar/L2Radar/"))));
             Assert.Equal(MapTileLayerType.Radar, maps.MapTileLayer);
+        }
+
+        [Fact]
+        public void MapsWithoutANetworkStopLoading()
+        {
+            AppHost.Clean(AppHost.Location("349727", LocationType.Home));
+            Environment.SetEnvironmentVariable("GARROTO_NETWORK", "off");
+            try
+            {
+                var maps = AppHost.Start().MapsViewModel;
+
+                Assert.True(Settled(() => maps.ActiveLocation != null));
+                Assert.False(maps.IsLoading);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("GARROTO_NETWORK", null);
+            }
         }
 
         /// <summary>Five frames a layer interval apart, the newest one shown, its time in the location's own time (UTC-5).</summary>

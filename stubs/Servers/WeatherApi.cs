@@ -347,7 +347,7 @@ namespace GarroTo.Stubs.Servers
         }
 
         /// <summary>
-        /// The stored alerts; their start and end are hours from now.
+        /// The stored alerts; their start and end are hours from now, and an area may end at an hour of its own.
         /// </summary>
         private static JToken Alerts(JObject l)
         {
@@ -365,7 +365,7 @@ namespace GarroTo.Stubs.Servers
                 {
                     ["Name"] = area["name"],
                     ["StartTime"] = Iso(hour.AddHours((int)a["startHours"])),
-                    ["EndTime"] = Iso(hour.AddHours((int)a["endHours"])),
+                    ["EndTime"] = Iso(hour.AddHours((int)(area["endHours"] ?? a["endHours"]))),
                     ["LastAction"] = new JObject { ["Localized"] = a["lastAction"], ["English"] = a["lastAction"] },
                     ["Text"] = area["text"]
                 }))

@@ -36,7 +36,7 @@ namespace GarroTo.Windows.Phone.Services
             // Every navigation is logged before the frame moves, whether or not the navigation
             // succeeds.
             trackingService.TrackPageNavigation(type.ToString(), "");
-            RootFrame.Navigate(new Uri(@"/Views/" + type + parameter, UriKind.Relative));
+            RootFrame.Navigate(new Uri(@"/Views/" + type.Name + parameter, UriKind.Relative));
             
         }
 

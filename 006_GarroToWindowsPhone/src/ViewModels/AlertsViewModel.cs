@@ -117,9 +117,9 @@ namespace GarroTo.Windows.Phone.ViewModels
                 {
                     try
                     {
-                        // Every area gets the end time of the first area, not its own; a failed
-                        // format leaves that area's description unchanged.
-                        area.EndTimeDescription = "until " + alert.Areas[0].EndTime.ToString("dddd, MMM d, h:mm tt");
+                        // Each area gets its own end time; a failed format leaves that area's
+                        // description unchanged.
+                        area.EndTimeDescription = "until " + area.EndTime.ToString("dddd, MMM d, h:mm tt");
                     }
                     catch (Exception)
                     {

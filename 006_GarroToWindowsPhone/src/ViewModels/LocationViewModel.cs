@@ -567,15 +567,17 @@ namespace GarroTo.Windows.Phone.ViewModels
                     _savedLocations.RemoveAt(position);
                     _savedLocations.Insert(position, updatedLocation);
                 }
-                // IsLoading is only reset on success; the early offline return and the catch leave
-                // it true.
-                IsLoading = false;
                 Messenger.Default.Send(new LocationsLoadedWithWeatherDataMessage { Locations = SavedLocations });
             }
             catch (Exception ex)
             {
                 LoggingService.LogMessage("Error getting current conditions for saved locations. : " + ex.Message,
                                           LoggingLevel.Information);
+            }
+            finally
+            {
+                // Reset on every path: success, the early offline return and the catch.
+                IsLoading = false;
             }
         }
 
@@ -794,9 +796,9 @@ namespace GarroTo.Windows.Phone.ViewModels
                         }
                         else
                         {
-                            // If no id matches, foundIndex stays 0, so the front (home) place is
-                            // used.
-                            int foundIndex = 0;
+                            // If no id matches, foundIndex stays -1 and the fix changes nothing:
+                            // without follow-me the place shown does not follow an unsaved one.
+                            int foundIndex = -1;
                             for (var i = 0; i < _savedLocations.Count; i++)
                             {
                                 if (_savedLocations[i].LocationId == latLongLocations[0].LocationId)
@@ -804,6 +806,7 @@ namespace GarroTo.Windows.Phone.ViewModels
                                     foundIndex = i;
                                 }
                             }
+                            if (foundIndex < 0) break;
                             ActiveLocation = _savedLocations[foundIndex];
                             ActiveLocation.LocationType |= LocationType.Gps;
                             NavigationService.Navigate("MainPage");
@@ -874,10 +877,10 @@ namespace GarroTo.Windows.Phone.ViewModels
                 SetActiveLocation(location.LocationId);
                 return true;
             }
-            // The weather lookup returns null when offline; the null would then be added to the
-            // list and dereferenced.
+            // The weather lookup returns null when offline; the place is then saved without its
+            // weather.
             var locationWithWeather = await GetWeatherForLocation(location);
-            location = locationWithWeather;
+            location = locationWithWeather ?? location;
             _savedLocations.Add(location);
             Messenger.Default.Send(new LocationsLoadedMessage { Locations = _savedLocations });
             SetActiveLocation(location.LocationId);

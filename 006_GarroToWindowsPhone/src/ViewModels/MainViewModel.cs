@@ -900,8 +900,8 @@ namespace GarroTo.Windows.Phone.ViewModels
 				Advertisement480X80.CurrentSkyCode = conditionsModel.WeatherCode.ToString(CultureInfo.InvariantCulture);
 				// The ad is given Fahrenheit: a metric reading is converted, for example 20
 				// becomes 68, and an English reading is passed on as it is. Convert.ToInt32 throws
-				// on a non-numeric temperature, which the catch swallows before the display
-				// strings are built.
+				// on a non-numeric temperature, which the catch reports as a failure before the
+				// display strings are built.
 				Advertisement480X80.CurrentTemperature = Settings.UnitType == UnitsType.Metric
 					? ConvertToFaherenheit(Convert.ToInt32(conditionsModel.Temperature))
 					: conditionsModel.Temperature;
@@ -929,6 +929,7 @@ namespace GarroTo.Windows.Phone.ViewModels
 			}
 			catch (Exception)
 			{
+				return false;
 			}
 			return true;
 		}

@@ -334,8 +334,8 @@ namespace GarroTo.Windows.Phone.ViewModels
 
         /// <summary>
         /// async void, so callers cannot await it and exceptions are not returned to them. If the
-        /// network is down, or the definition is null or has no frames, nothing changes, and
-        /// IsLoading is left as it was.
+        /// network is down, or the definition is null or has no frames, nothing changes but
+        /// IsLoading, which is cleared on every path.
         /// </summary>
         private async void GetMapDefinition(MapTileLayerType mapLayerType)
         {
@@ -416,10 +416,10 @@ namespace GarroTo.Windows.Phone.ViewModels
                         // Sets the requested layer again after loading, so MapTileLayer matches
                         // the data that was just shown.
                         this.MapTileLayer = mapLayerType;
-                        this.IsLoading = false;
                     }
                 }
             }
+            this.IsLoading = false;
         }
 
         private bool IsActiveMapTileLayerRadarType()
