@@ -23,7 +23,10 @@ namespace GarroTo.Windows.Phone.Helpers
                     // Small tile is 159x159; the JPEG is saved at the same size below, so both
                     // numbers must change together.
                     var wbmp = new WriteableBitmap(159, 159);
-                    wbmp.LoadJpeg(Application.GetResourceStream(backgroundImageUri).Stream);
+                    using (var background = Application.GetResourceStream(backgroundImageUri).Stream)
+                    {
+                        wbmp.LoadJpeg(background);
+                    }
                     wbmp.Invalidate();
 
                     // One file per location and size, e.g. "/Shared/ShellContent/42_small.jpg";
@@ -69,7 +72,10 @@ namespace GarroTo.Windows.Phone.Helpers
             dispatcher.BeginInvoke(() =>
             {
                 var wbmp = new WriteableBitmap(336, 336);
-                wbmp.LoadJpeg(Application.GetResourceStream(backgroundImageUri).Stream);
+                using (var background = Application.GetResourceStream(backgroundImageUri).Stream)
+                {
+                    wbmp.LoadJpeg(background);
+                }
                 wbmp.Invalidate();
                 var stringFilePath = "/Shared/ShellContent/" + location.LocationId + "_medium.jpg";
                 TextBlock cityName = new TextBlock()
@@ -109,7 +115,10 @@ namespace GarroTo.Windows.Phone.Helpers
             dispatcher.BeginInvoke(() =>
             {
                 var wbmp = new WriteableBitmap(691, 336);
-                wbmp.LoadJpeg(Application.GetResourceStream(backgroundImageUri).Stream);
+                using (var background = Application.GetResourceStream(backgroundImageUri).Stream)
+                {
+                    wbmp.LoadJpeg(background);
+                }
                 wbmp.Invalidate();
                 var stringFilePath = "/Shared/ShellContent/" + location.LocationId + "_large.jpg";
                 TextBlock cityName = new TextBlock()

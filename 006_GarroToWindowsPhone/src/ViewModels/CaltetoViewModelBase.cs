@@ -330,7 +330,7 @@ namespace GarroTo.Windows.Phone.ViewModels
                 // All files in installation folder are read-only
                 StorageFile file = await Package.Current.InstalledLocation.GetFileAsync(@"Assets\Data\CobrandingDmaCache.xml");
                 // Read the file content into a reader
-                Stream stream = await file.OpenStreamForReadAsync();
+                using (Stream stream = await file.OpenStreamForReadAsync())
                 using (XmlReader reader = XmlReader.Create(stream))
                 {
                     DataContractSerializer ser = new DataContractSerializer(typeof(List<DmaEntry>));

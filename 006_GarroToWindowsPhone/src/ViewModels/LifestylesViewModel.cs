@@ -1,5 +1,4 @@
 using System.Collections.ObjectModel;
-using System.Diagnostics;
 using System.Threading.Tasks;
 using GarroTo.Windows.Contracts.Services;
 using GarroTo.Windows.Contracts.ViewModels;
@@ -123,7 +122,7 @@ namespace GarroTo.Windows.Phone.ViewModels
             }
             catch (System.Exception ex)
             {
-                Debug.WriteLine(ex.Message);
+                LoggingService.LogMessage("Error getting lifestyles: " + ex.Message, LoggingLevel.Error);
             }
 
         }

@@ -748,8 +748,8 @@ namespace GarroTo.Windows.Phone.ViewModels
 		public bool GetHourly(string locationId)
 		{
 			var random = new Random();
-			// The backing field is filled first and Hourly is assigned once at the end, so the
-			// setter raises a single change notification instead of one per added hour.
+			// The backing field is filled first and Hourly's change is raised once at the end,
+			// instead of one notification per added hour.
 			_hourly = new ObservableCollection<HourlyModel>();
 			for (int i = 0; i < NumberOfHoursForecast; i++)
 			{
@@ -816,7 +816,7 @@ namespace GarroTo.Windows.Phone.ViewModels
 				hour.PrecipationAmountRain = hour.PrecipationAmountRain + " " + hour.PrecipationAmountRainUnits;
 				hour.PrecipationAmountSnow = hour.PrecipationAmountSnow + " " + hour.PrecipationAmountSnowUnits;
 			}
-			Hourly = _hourly;
+			RaisePropertyChanged(() => Hourly);
 			// Set before the index so ActiveHourly is filled even if the index setter returns
 			// early.
 			ActiveHourly = Hourly[0];
@@ -851,7 +851,7 @@ namespace GarroTo.Windows.Phone.ViewModels
 
 				_minuteCastIntervals.Add(minuteCastInterval);
 			}
-			MinuteCastIntervals = _minuteCastIntervals;
+			RaisePropertyChanged(() => MinuteCastIntervals);
 
 			_minuteCastIntervalsMagnified = new ObservableCollection<MinuteCastIntervalModel>();
 			for (int i = 0; i < 5; i++)

@@ -159,8 +159,7 @@ namespace GarroTo.Windows.Phone.ViewModels
             set
             {
                 _mapTileBase = value;
-                // The change notification is raised under the name "MapType", not "MapTileBase".
-                RaisePropertyChanged("MapType");
+                RaisePropertyChanged("MapTileBase");
             }
         }
 

@@ -38,7 +38,7 @@ namespace GarroTo.Windows.Phone.ViewModels
             set
             {
                 _mapTileBase = value;
-                RaisePropertyChanged("MapType");
+                RaisePropertyChanged("MapTileBase");
             }
         }
 

@@ -250,7 +250,7 @@ namespace GarroTo.Windows.Phone.ViewModels
 					IsoCode = GetValueOrDefault("LanguageIsoCode", settings.Language.IsoCode)
 				};
 				// Flag locations as needing to be refreshed if the language changes.
-				if (language.Id != settings.Language.Id && language.IsoCode != settings.Language.IsoCode)
+				if (language.Id != settings.Language.Id || language.IsoCode != settings.Language.IsoCode)
 					_locationsAreDirty = true;
 
 				settings.PartnerCode = GetValueOrDefault("PartnerCode", settings.PartnerCode);
