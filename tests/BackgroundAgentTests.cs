@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.IO.IsolatedStorage;
+using System.Threading.Tasks;
 using GarroTo.Windows.BackgroundTasks.Phone;
 using GarroTo.Windows.Models;
 using GarroTo.Windows.Models.Types;
@@ -71,7 +73,7 @@ namespace GarroTo.Tests
 
             Assert.True(RunAgent());
 
-            Assert.Contains("/349727/US/NY/New York/True", TileImage("/"));
+            Assert.Contains("/349727/US/NY/New%20York/True", TileImage("/"));
             Assert.Contains("/347810/US/CO/Denver/True", TileImage("/Views/MainPage.xaml?locationId=347810"));
             Assert.Equal("ms-appdata:///local/LiveLockBackground_A.jpg", LockScreen.GetImageUri().ToString());
             Assert.Equal(480 * 800, Phone.JpegPixels("LiveLockBackground_A.jpg"));
@@ -114,7 +116,46 @@ namespace GarroTo.Tests
 
             Assert.True(RunAgent());
 
-            Assert.Contains("/349727/US/NY/New York/True", TileImage("/"));
+            Assert.Contains("/349727/US/NY/New%20York/True", TileImage("/"));
+        }
+
+        /// <summary>
+        /// A home location whose name holds a hash sign still gets its lock screen and tile images:
+        /// the name stays one segment of the image URLs.
+        /// </summary>
+        [Fact]
+        public void AgentKeepsANameWithAHashSignInOneSegment()
+        {
+            Store(false, Phone.Location("349727", "New York #2", "US", "NY", LocationType.Home));
+            LockScreen.SetImageUri(null);
+
+            Assert.True(RunAgent());
+
+            Assert.Equal("ms-appdata:///local/LiveLockBackground_A.jpg", LockScreen.GetImageUri()?.ToString());
+            Assert.EndsWith("/349727/US/NY/New%20York%20%232/True", TileImage("/"));
+        }
+
+        /// <summary>The agent's location lookups write the coordinates invariantly on a phone set to French.</summary>
+        [Fact]
+        public async Task AgentLocationLookupsWriteInvariantCoordinatesUnderACommaCulture()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
+            try
+            {
+                var service = new GarroTo.Windows.BackgroundTasks.Phone.Services.LocationDataService();
+                var lyon = Assert.Single(await service.GetLocationsByLocationKey("623"));
+                var newYork = Assert.Single(await service.GetLocationsByLatLon(40.71, -74.0));
+
+                Assert.Equal(45.764, Convert.ToDouble(lyon.Latitude, CultureInfo.InvariantCulture));
+                Assert.Equal(4.8357, Convert.ToDouble(lyon.Longitude, CultureInfo.InvariantCulture));
+                Assert.Equal(40.7128, Convert.ToDouble(newYork.Latitude, CultureInfo.InvariantCulture));
+                Assert.Equal(-74.006, Convert.ToDouble(newYork.Longitude, CultureInfo.InvariantCulture));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
     }
 }

@@ -62,12 +62,13 @@ namespace GarroTo.Windows.BackgroundTasks.Phone
                 // A failed fix or lookup leaves currentGpsLocation null, so the saved locations are used.
                 try
                 {
-                    CancellationTokenSource cts = new CancellationTokenSource();
+                    CancellationTokenSource cts = new CancellationTokenSource(TimeSpan.FromSeconds(10));
                     CancellationToken token = cts.Token;
 
                     var geolocator = new Geolocator();
 
-                    // The token is never cancelled, so this waits as long as the geolocator takes.
+                    // The token gives up after 10 seconds, so a slow fix leaves the rest of the
+                    // phone's 25 seconds for the tiles and the lock screen.
                     Geoposition geoposition = await geolocator.GetGeopositionAsync().AsTask(token);
 
                     var latitude = geoposition.Coordinate.Latitude;

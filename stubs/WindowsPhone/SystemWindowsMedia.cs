@@ -78,6 +78,11 @@ namespace System.Windows.Media
 
 namespace System.Windows.Media.Imaging
 {
+    public enum BitmapCreateOptions
+    {
+        None
+    }
+
     public class BitmapSource : ImageSource
     {
         public int PixelWidth { get; protected set; }
@@ -94,6 +99,10 @@ namespace System.Windows.Media.Imaging
         public BitmapImage(Uri uriSource)
         {
         }
+
+        public BitmapCreateOptions CreateOptions { get; set; }
+
+        public Uri UriSource { get; set; }
 
         public int DecodePixelWidth { get; set; }
 

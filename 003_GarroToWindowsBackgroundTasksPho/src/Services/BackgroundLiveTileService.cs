@@ -88,6 +88,9 @@ namespace GarroTo.Windows.BackgroundTasks.Phone.Services
 
             var locationId = location.LocationId;
             var locationNickname = location.Nickname;
+            // The image URLs take the nickname escaped, so a slash, '?' or '#' in it stays inside
+            // its segment; the back of the tile shows it as it is.
+            var escapedNickname = Uri.EscapeDataString(locationNickname);
             var locationCountryCode = location.CountryCode;
             var locationAdminCode = location.AdminCode;
 
@@ -102,13 +105,13 @@ namespace GarroTo.Windows.BackgroundTasks.Phone.Services
                 Title = "",
                 BackTitle = "",
                 Count = 0,
-                SmallBackgroundImage = new Uri(string.Format("{0}/{1}/{2}/{3}/{4}/{5}/{6}/{7}", LiveTileServiceBaseUrl, languageCode, "smallcurrent", locationId, locationCountryCode, locationAdminCode, locationNickname, useMetric)),
+                SmallBackgroundImage = new Uri(string.Format("{0}/{1}/{2}/{3}/{4}/{5}/{6}/{7}", LiveTileServiceBaseUrl, languageCode, "smallcurrent", locationId, locationCountryCode, locationAdminCode, escapedNickname, useMetric)),
                 BackContent = GetTileTitleShortened(locationNickname, 12),
-                BackgroundImage = new Uri(string.Format("{0}/{1}/{2}/{3}/{4}/{5}/{6}/{7}", LiveTileServiceBaseUrl, languageCode, (isIsOsSupported ? "mediumCurrenttb" : "mediumCurrent"), locationId, locationCountryCode, locationAdminCode, locationNickname, useMetric)),
-                BackBackgroundImage = new Uri(string.Format("{0}/{1}/{2}/{3}/{4}/{5}/{6}/{7}", LiveTileServiceBaseUrl, languageCode, (isIsOsSupported ? "mediumForecasttb" : "mediumForecast"), locationId, locationCountryCode, locationAdminCode, locationNickname, useMetric)),
+                BackgroundImage = new Uri(string.Format("{0}/{1}/{2}/{3}/{4}/{5}/{6}/{7}", LiveTileServiceBaseUrl, languageCode, (isIsOsSupported ? "mediumCurrenttb" : "mediumCurrent"), locationId, locationCountryCode, locationAdminCode, escapedNickname, useMetric)),
+                BackBackgroundImage = new Uri(string.Format("{0}/{1}/{2}/{3}/{4}/{5}/{6}/{7}", LiveTileServiceBaseUrl, languageCode, (isIsOsSupported ? "mediumForecasttb" : "mediumForecast"), locationId, locationCountryCode, locationAdminCode, escapedNickname, useMetric)),
                 WideBackContent = GetTileTitleShortened(locationNickname, 21),
-                WideBackgroundImage = new Uri(string.Format("{0}/{1}/{2}/{3}/{4}/{5}/{6}/{7}", LiveTileServiceBaseUrl, languageCode, (isIsOsSupported ? "wideCurrenttb" : "wideCurrent"), locationId, locationCountryCode, locationAdminCode, locationNickname, useMetric)),
-                WideBackBackgroundImage = new Uri(string.Format("{0}/{1}/{2}/{3}/{4}/{5}/{6}/{7}", LiveTileServiceBaseUrl, languageCode, (isIsOsSupported ? "wideForecasttb" : "wideForecast"), locationId, locationCountryCode, locationAdminCode, locationNickname, useMetric)),
+                WideBackgroundImage = new Uri(string.Format("{0}/{1}/{2}/{3}/{4}/{5}/{6}/{7}", LiveTileServiceBaseUrl, languageCode, (isIsOsSupported ? "wideCurrenttb" : "wideCurrent"), locationId, locationCountryCode, locationAdminCode, escapedNickname, useMetric)),
+                WideBackBackgroundImage = new Uri(string.Format("{0}/{1}/{2}/{3}/{4}/{5}/{6}/{7}", LiveTileServiceBaseUrl, languageCode, (isIsOsSupported ? "wideForecasttb" : "wideForecast"), locationId, locationCountryCode, locationAdminCode, escapedNickname, useMetric)),
             };
 
             pinnedTile.Update(data);

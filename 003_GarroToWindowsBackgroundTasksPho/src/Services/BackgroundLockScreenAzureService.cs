@@ -32,10 +32,11 @@ namespace GarroTo.Windows.BackgroundTasks.Phone.Services
             var regionCode = _homeLocation.AdminCode;
             var isMetric = _settings.UnitType == UnitsType.Metric;
 
-            var http = new HttpClient();
-            // Every path segment, including the display name, is joined without escaping. The last
-            // segment is the bool rendered as "True" or "False".
-            var uri = new Uri(LockScreenBaseUrl + "/" + _settings.Language.IsoCode + "/photolockscreen/" + _homeLocation.LocationId + "/" + countryCode + "/" + regionCode + "/" + _homeLocation.DisplayName + "/" + isMetric);
+            using var http = new HttpClient();
+            // The display name is escaped, so a slash, '?' or '#' in it stays inside its segment;
+            // the codes are joined as they are. The last segment is the bool rendered as "True" or
+            // "False".
+            var uri = new Uri(LockScreenBaseUrl + "/" + _settings.Language.IsoCode + "/photolockscreen/" + _homeLocation.LocationId + "/" + countryCode + "/" + regionCode + "/" + Uri.EscapeDataString(_homeLocation.DisplayName) + "/" + isMetric);
             var bytes = await http.GetByteArrayAsync(uri);
             var stream = new MemoryStream(bytes);
             var bitmap = new BitmapImage();

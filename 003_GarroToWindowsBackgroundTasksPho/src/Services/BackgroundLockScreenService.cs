@@ -35,18 +35,18 @@ namespace GarroTo.Windows.BackgroundTasks.Phone.Services
         public async Task<bool> Update()
         {
             var wds = new BackgroundWeatherDataService();
-            // The service is created with its defaults here, so the data comes back in "en-us"
-            // with imperial values. Metric numbers are never requested, even when the layout below
-            // is metric.
+            // The data comes back in the user's language and units, matching the layout below.
+            wds.SetLanguageCode(_settings.Language.IsoCode);
+            wds.SetUnitsFlag(_settings.UnitType == UnitsType.Metric);
             var weatherData = await wds.GetWeatherData(_homeLocation.LocationId);
 
             WriteableBitmap wbWeatherBackground;
 
-            // Both the major and minor version are tested. That means 8.10 and above takes the
-            // photo path, while a version such as 9.0 falls to the bundled assets.
-            if (System.Environment.OSVersion.Version.Major >= 8 && System.Environment.OSVersion.Version.Minor >= 10)
+            // 8.10 and above, 9.0 and 10.0 too, takes the photo path; older versions take the
+            // bundled assets.
+            if (System.Environment.OSVersion.Version >= new Version(8, 10))
             {
-                var http = new HttpClient();
+                using var http = new HttpClient();
                 var uri = new Uri(weatherData.PhotoUrl);
                 var bytes = await http.GetByteArrayAsync(uri);
                 var stream = new MemoryStream(bytes);
@@ -155,13 +155,13 @@ namespace GarroTo.Windows.BackgroundTasks.Phone.Services
 
             var accentLogo = new Image
             {
-                Source = new BitmapImage(new Uri("/Assets/Lock/CALVENEX_logo_lockscreen.png", UriKind.RelativeOrAbsolute)),
+                Source = new BitmapImage { CreateOptions = BitmapCreateOptions.None, UriSource = new Uri("/Assets/Lock/CALVENEX_logo_lockscreen.png", UriKind.RelativeOrAbsolute) },
                 Width = 235,
                 Height = 26
             };
 
             // Render accent header background color for Windows Phone
-            if (System.Environment.OSVersion.Version.Major >= 8 && System.Environment.OSVersion.Version.Minor >= 10)
+            if (System.Environment.OSVersion.Version >= new Version(8, 10))
             {
                 // Alpha 128 makes the accent band roughly half transparent over the photo.
                 var accentColor = (Color) Application.Current.Resources["PhoneAccentColor"];
@@ -255,7 +255,7 @@ namespace GarroTo.Windows.BackgroundTasks.Phone.Services
             {
                 var warningImage = new Image
                 {
-                    Source = new BitmapImage(new Uri("/Assets/Lock/alert_lockscreen.jpg", UriKind.RelativeOrAbsolute)),
+                    Source = new BitmapImage { CreateOptions = BitmapCreateOptions.None, UriSource = new Uri("/Assets/Lock/alert_lockscreen.jpg", UriKind.RelativeOrAbsolute) },
                     Height = 20
                 };
 

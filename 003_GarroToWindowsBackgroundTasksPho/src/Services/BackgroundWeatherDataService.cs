@@ -39,7 +39,7 @@ namespace GarroTo.Windows.BackgroundTasks.Phone.Services
 
         public async Task<BackgroundWeatherModel> GetWeatherData(string locationId)
         {
-            var request = new HttpClient();
+            using var request = new HttpClient();
             string json;
 
             var result = new BackgroundWeatherModel();
