@@ -154,7 +154,7 @@ namespace Norvinex.AdSDK
             // from the parameters and every placeholder fetches again.
             if (is3rdParty)
             {
-                parameters.Remove3rdPartyNetwork("clMmi"); // clear the current 3rd party - fail this one
+                parameters.Remove3rdPartyNetwork(thirdPartyId); // clear the current 3rd party - fail this one
                 // This also restarts the timer from zero when an interval is set.
                 GetAd(); // make a new call
             }
