@@ -373,12 +373,13 @@ namespace Norvinex.AdSDK
  
         private void mraid_close()
         {
-            // A second close is a no-op. This also covers the back-key handler running after a
-            // script close.
+            // A second close is a no-op.
             if (m_expandState == ExpandState.CLOSED)
                 return;
  
             m_expandState = ExpandState.CLOSED;
+            if (Application.Current.RootVisual is PhoneApplicationFrame)
+                (Application.Current.RootVisual as PhoneApplicationFrame).BackKeyPress -= NorvinexAdView_BackKeyPress;
  
             //if popup exists , remove it
             if (mPopup != null)
@@ -592,6 +593,8 @@ namespace Norvinex.AdSDK
 				Debug.WriteLine("[Norvinex] Expand blocked!");
 				return;
 			}
+            if (mPopup != null && mPopup.IsOpen)
+                return; // already expanded: control's parent is the popup, not the grid
         
             m_expandState = ExpandState.EXPANDED;
             DataContractJsonSerializer s = new DataContractJsonSerializer(typeof(Mraid_Size_Class));
