@@ -4,6 +4,7 @@ using Microsoft.Phone.Info;
 using System.Device.Location;
 using System.Reflection;
 using System.Diagnostics;
+using System.Globalization;
 
 
 namespace Norvinex.AdSDK
@@ -99,7 +100,7 @@ namespace Norvinex.AdSDK
         public string dma { set { parametersMap.Add("dma", value); } }
         public string stateCode { set { parametersMap.Add("st", value); } }
         public string countryCode { set { parametersMap.Add("co", value); } }
-        public GeoCoordinate geoCoordinate { internal get { return mGeoCoordinate; } set { parametersMap.Add(LATITUDE_KEY, value.Latitude.ToString()); parametersMap.Add(LONGITUDE_KEY, value.Longitude.ToString()); mGeoCoordinate = value; } }
+        public GeoCoordinate geoCoordinate { internal get { return mGeoCoordinate; } set { parametersMap.Add(LATITUDE_KEY, value.Latitude.ToString(CultureInfo.InvariantCulture)); parametersMap.Add(LONGITUDE_KEY, value.Longitude.ToString(CultureInfo.InvariantCulture)); mGeoCoordinate = value; } }
         public Gender gender
         {
             internal get { return m_gender; }
