@@ -139,7 +139,8 @@ namespace Norvinex.AdSDK
             else
             {
                 string surl = parameters.serverUrl ?? DEMO_SERVER;
-                url = surl.Substring(0, surl.IndexOf("/wap/"));
+                int wap = surl.IndexOf("/wap/");
+                url = wap < 0 ? surl : surl.Substring(0, wap); // an address without /wap/ is the base itself
             }
             url += "/notification?" +
                 "event=" + ((int)event_type).ToString() +

@@ -46,8 +46,9 @@ namespace Norvinex.AdSDK
                         parseHTML(ref HTML, isRichMedia);
 
                         string fileName =  dir + hashCode(HTML) + (isRichMedia ? "r" : "") + ".htm";                
-                        if (TrySaveFile(fileName, HTML) )
-                           if ( NorvinexControl == null || !(NorvinexControl is NorvinexAdView))
+                        if (!TrySaveFile(fileName, HTML))
+                            AdManager.fireAdFailed("Ad file could not be saved", false, null, placeHolder);
+                        else if ( NorvinexControl == null || !(NorvinexControl is NorvinexAdView))
                             {
                                 NorvinexControl = new NorvinexAdView(fileName);
                                 if (placeHolder is NorvinexAdPlaceHolder)
