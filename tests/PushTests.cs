@@ -72,6 +72,25 @@ namespace GarroTo.Tests
             Assert.Null(HttpNotificationChannel.Find("ElnoNixPushChannel"));
         }
 
+        /// <summary>
+        /// Registration keeps push among the enabled types; then a service that has not registered
+        /// in this session, with no tags stored by the push library, adds and removes a location.
+        /// </summary>
+        [Fact]
+        public void ToastListAddAndRemove_ServerHoldsTheTagThenDropsIt()
+        {
+            Assert.NotNull(Push.Value);
+            var registered = new ElnoNixPushNotificationService();
+            AwaitRegistration(() => registered.RegisterChannelUriWithService(new LocationModel { LocationId = "1004" }),
+                r => HoldsCity(r, "1004"));
+            Assert.Equal(NotificationType.Push | NotificationType.Toast, PushManager.Shared.EnabledNotificationTypes);
+            PushManager.Shared.Tags = null;
+            var push = new ElnoNixPushNotificationService();
+
+            var e = AwaitRegistration(() => push.AddLocationToToastList("1005"), r => HoldsCity(r, "1005"));
+            AwaitRegistration(() => push.RemoveLocationFromToastList("1005"), r => r.Apid == e.Apid && r.IsValid && !HoldsCity(r, "1005"));
+        }
+
         [Fact]
         public void Register_RefusedByServer_ReportedNotValid()
         {

@@ -114,8 +114,9 @@ namespace GarroTo.Windows.Services
 
         public void AddLocationToToastList(string locationId)
         {
-            // Requires TagList to be non-null, set by registration or by IsToastable; duplicates
-            // are skipped so no redundant update is sent.
+            // Before any registration in this session, the list starts from the tags the push
+            // library stored, or empty; duplicates are skipped so no redundant update is sent.
+            if (TagList == null) TagList = (PushManager.Shared.Tags ?? new List<string>()).ToList();
             if (TagList.Contains("cityId:" + locationId)) return;
 
             TagList.Add("cityId:" + locationId);
@@ -125,9 +126,12 @@ namespace GarroTo.Windows.Services
 
         public void RemoveLocationFromToastList(string locationId)
         {
-            // Only the local list changes; PushManager tags are not reassigned and no registration
-            // update is sent here.
+            // The list starts as in AddLocationToToastList; the server is sent the tags without
+            // this location.
+            if (TagList == null) TagList = (PushManager.Shared.Tags ?? new List<string>()).ToList();
             TagList.Remove("cityId:" + locationId);
+            PushManager.Shared.Tags = TagList;
+            PushManager.Shared.UpdateRegistration();
         }
 
         public void SendDemoToast()
