@@ -111,6 +111,38 @@ namespace GarroTo.Tests
             Assert.Empty(metric[12].Alarms);
         }
 
+        /// <summary>Within the cache's 15 minutes, another length or other units are fetched anew.</summary>
+        [Fact]
+        public async Task HalfDayForecastsOfAnotherLengthOrUnitsSoonAfter()
+        {
+            var service = new WeatherDataService();
+            service.SetUnitsFlag(true);
+
+            Assert.Equal(2, (await service.GetHalfDayForecastsAsync("623", ForecastQueryDays.OneDay, false, true, WeatherUnitTypes.All)).Count);
+            Assert.Equal(30, (await service.GetHalfDayForecastsAsync("623", ForecastQueryDays.Fifteen, false, true, WeatherUnitTypes.All)).Count);
+            service.SetUnitsFlag(false);
+            Assert.Equal("F", (await service.GetHalfDayForecastsAsync("623", ForecastQueryDays.Fifteen, false, true, WeatherUnitTypes.All))[0].PredictedHiUnit);
+        }
+
+        /// <summary>Units asked for other than the app's setting: the alarms are those of the units asked for.</summary>
+        [Fact]
+        public async Task AlarmsInTheUnitsAskedForOverTheAppsSetting()
+        {
+            var metricService = new WeatherDataService();
+            metricService.SetUnitsFlag(true);
+            var imperialService = new WeatherDataService();
+            imperialService.SetUnitsFlag(false);
+
+            var halfDays = await imperialService.GetHalfDayForecastsAsync("623", ForecastQueryDays.Fifteen, false, true, WeatherUnitTypes.Metric);
+            var hours = await imperialService.GetHourlyAsync("623", false, WeatherUnitTypes.Metric);
+
+            Assert.Equal("mm", hours[0].PrecipationAmountRainUnits);
+            Assert.Equal((await metricService.GetHalfDayForecastsAsync("623", ForecastQueryDays.Fifteen, false, true, WeatherUnitTypes.All)).Select(f => string.Join(",", f.Alarms)),
+                halfDays.Select(f => string.Join(",", f.Alarms)));
+            Assert.Equal((await metricService.GetHourlyAsync("623", false, WeatherUnitTypes.All)).Select(h => string.Join(",", h.Alarms)),
+                hours.Select(h => string.Join(",", h.Alarms)));
+        }
+
         [Fact]
         public async Task HourlyForSeventyTwoHours()
         {

@@ -73,9 +73,8 @@ namespace GarroTo.Windows.Services
         }
 
         /// <summary>
-        /// With no argument this selects imperial. A unit change does not clear the forecast cache,
-        /// and the cache check ignores units. A cached forecast keeps the units it was fetched in
-        /// until it expires or forceUpdate is used.
+        /// With no argument this selects imperial. A unit change does not clear the forecast cache;
+        /// the cache check compares units, so the next forecast request fetches in the new units.
         /// </summary>
         public void SetUnitsFlag(bool isMetric = false)
         {
@@ -412,7 +411,7 @@ namespace GarroTo.Windows.Services
                             // checked. Later days get an empty list rather than null, so the Any
                             // and Contains calls below never meet a null. Of the fifteen daily
                             // forecasts, days 0 to 3 can alarm and days 4 to 14 never do.
-                            halfdayModelDay.Alarms = loopCount < 4 ? GetWeatherAlarms(halfdayModelDay) : (new List<WeatherAlarmType>());
+                            halfdayModelDay.Alarms = loopCount < 4 ? GetWeatherAlarms(halfdayModelDay, _forecastSummary.IsMetric) : (new List<WeatherAlarmType>());
                             halfdayModelDay.HasWeatherAlarm = halfdayModelDay.Alarms.Any();
                             halfdayModelDay.HasWeatherAlarmRain = halfdayModelDay.Alarms.Contains(WeatherAlarmType.Rain);
                             halfdayModelDay.HasWeatherAlarmSnow = halfdayModelDay.Alarms.Contains(WeatherAlarmType.Snow);
@@ -506,7 +505,7 @@ namespace GarroTo.Windows.Services
 
                             halfdayModelNight.IsAttributed = d.Sources != null && d.Sources.Any(x => x.ToUpper() == "HUAFENG");
 
-                            halfdayModelNight.Alarms = loopCount < 4 ? GetWeatherAlarms(halfdayModelNight) : (new List<WeatherAlarmType>());
+                            halfdayModelNight.Alarms = loopCount < 4 ? GetWeatherAlarms(halfdayModelNight, _forecastSummary.IsMetric) : (new List<WeatherAlarmType>());
                             halfdayModelNight.HasWeatherAlarm = halfdayModelNight.Alarms.Any();
                             halfdayModelNight.HasWeatherAlarmRain = halfdayModelNight.Alarms.Contains(WeatherAlarmType.Rain);
                             halfdayModelNight.HasWeatherAlarmSnow = halfdayModelNight.Alarms.Contains(WeatherAlarmType.Snow);
@@ -551,14 +550,20 @@ namespace GarroTo.Windows.Services
         {
             try
             { 
+                // Unlike current conditions, forecasts arrive in one unit system chosen at
+                // request time. That choice must be settled before the cache check and the request.
+                var isMetric = WxServiceProvider.IsMetric;
+                if (metric != WeatherUnitTypes.System)
+                    isMetric = metric == WeatherUnitTypes.Metric;
+
                 if ((_forecastSummary != null) && (forceUpdate == false))
                 {
-                    // The summary is dropped when the location differs, when it is more than 15
-                    // minutes old, or when the UTC weekday has changed. One fetched at 23:55 UTC
-                    // is refetched at 00:05 even though only 10 minutes passed. Forecast length
-                    // and units are not compared. Within the window, a request gets whatever
-                    // length and units were fetched last.
+                    // The summary is dropped when the location, the length or the units differ,
+                    // when it is more than 15 minutes old, or when the UTC weekday has changed.
+                    // One fetched at 23:55 UTC is refetched at 00:05 even though only 10 minutes
+                    // passed.
                     if ((_forecastSummary.LocationId != locationID) ||
+                        (_forecastSummary.Query != forecastQuery) || (_forecastSummary.IsMetric != isMetric) ||
                         (_forecastSummary.UpDateTime.AddMinutes(15) < DateTime.UtcNow) ||
                         (_forecastSummary.UpDateTime.DayOfWeek != DateTime.UtcNow.DayOfWeek))
                     {
@@ -569,18 +574,14 @@ namespace GarroTo.Windows.Services
                 // and the failure is not cached.
                 if ((_forecastSummary == null) || (forceUpdate))
                 {
-                    // Unlike current conditions, forecasts arrive in one unit system chosen at
-                    // request time. That choice must be settled before the request.
-                    var isMetric = WxServiceProvider.IsMetric;
-                    if (metric != WeatherUnitTypes.System)
-                        isMetric = metric == WeatherUnitTypes.Metric;
-
                     _forecastSummary = await WxServiceProvider.GetForecastSummary(locationID, forecastQuery, isMetric);
 
                     if (_forecastSummary != null)
                     {
                         _forecastSummary.UpDateTime = DateTime.UtcNow;
                         _forecastSummary.LocationId = locationID;
+                        _forecastSummary.Query = forecastQuery;
+                        _forecastSummary.IsMetric = isMetric;
                     }
                 }
             }
@@ -652,7 +653,7 @@ namespace GarroTo.Windows.Services
                         hourlyModelHour.WindSpeedUnit = h.Wind.Speed.Unit;
                         // Only the first four hours are checked for alarms. Later hours get an
                         // empty list, so HasWeatherAlarm is false for them.
-                        hourlyModelHour.Alarms = loopCount < 4 ? GetWeatherAlarms(h) : (new List<WeatherAlarmType>());
+                        hourlyModelHour.Alarms = loopCount < 4 ? GetWeatherAlarms(h, isMetric) : (new List<WeatherAlarmType>());
                         hourlyModelHour.HasWeatherAlarm = hourlyModelHour.Alarms.Count > 0 ? true : false;
                         hourlyModelHour.UpdatedDateTime = DateTime.Now;
                         hourlyModel.Add(hourlyModelHour);
@@ -3346,11 +3347,11 @@ namespace GarroTo.Windows.Services
         /// list holds at most one entry per type, in the fixed order ice, rain, snow, thunderstorm,
         /// wind speed, gusts.
         /// </summary>
-        private List<WeatherAlarmType> GetWeatherAlarms(HalfDayForecastModel halfDayForecastModel)
+        private List<WeatherAlarmType> GetWeatherAlarms(HalfDayForecastModel halfDayForecastModel, bool isMetric)
         {
-            // Refilling the thresholds on every check keeps them in step with a unit change made
-            // since the previous call.
-            GetWeatherAlarmThresholdValues();
+            // Refilling the thresholds on every check keeps them in the units of the values
+            // checked.
+            GetWeatherAlarmThresholdValues(isMetric);
 
             var weatherAlarms = new List<WeatherAlarmType>();
             if (halfDayForecastModel.PrecipationAmountIce > _weatherAlarmThresholdIce)
@@ -3375,9 +3376,9 @@ namespace GarroTo.Windows.Services
         /// stored as 30 and does not. A null nullable reading compares false under lifted
         /// comparison, so a missing value never alarms.
         /// </summary>
-        private List<WeatherAlarmType> GetWeatherAlarms(HourlyForecast hourlyForecast)
+        private List<WeatherAlarmType> GetWeatherAlarms(HourlyForecast hourlyForecast, bool isMetric)
         {
-            GetWeatherAlarmThresholdValues();
+            GetWeatherAlarmThresholdValues(isMetric);
 
             var weatherAlarms = new List<WeatherAlarmType>();
             if (hourlyForecast.Ice.NumericValue > _weatherAlarmThresholdIce)
@@ -3396,12 +3397,11 @@ namespace GarroTo.Windows.Services
             return weatherAlarms;
         }
 
-        private void GetWeatherAlarmThresholdValues()
+        private void GetWeatherAlarmThresholdValues(bool isMetric)
         {
-            // Thresholds follow the provider's unit flag at the moment of the check. A metric
-            // argument passed to a fetch method does not change them, even though it may have
-            // changed the units of the values being compared.
-            if (WxServiceProvider.IsMetric)
+            // Thresholds follow the units the values were fetched in, which a metric argument
+            // passed to a fetch method may have chosen over the provider's unit flag.
+            if (isMetric)
             {
                 // Each metric threshold is its imperial partner scaled: 0.1 × 2.54 = 0.254, 0.5 ×
                 // 25.4 = 12.7, 1.0 × 2.54 = 2.54, 30 × 1.6 = 48 and 40 × 1.6 = 64. The

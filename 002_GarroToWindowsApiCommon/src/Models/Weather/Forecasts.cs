@@ -24,8 +24,8 @@ namespace GarroTo.Windows.Api.Models.Weather.Forecasts
     }
 
     /// <summary>
-    /// A headline and the daily forecasts, in the unit system asked for. UpDateTime and LocationId
-    /// are kept by the caller and are not sent by the API.
+    /// A headline and the daily forecasts, in the unit system asked for. UpDateTime, LocationId,
+    /// Query and IsMetric are kept by the caller and are not sent by the API.
     /// </summary>
     public class ForecastSummary
     {
@@ -37,6 +37,12 @@ namespace GarroTo.Windows.Api.Models.Weather.Forecasts
 
         [JsonIgnore]
         public string LocationId { get; set; }
+
+        [JsonIgnore]
+        public DailyForecastQuery Query { get; set; }
+
+        [JsonIgnore]
+        public bool IsMetric { get; set; }
     }
 
     public class Headline
