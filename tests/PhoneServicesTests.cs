@@ -64,6 +64,20 @@ namespace GarroTo.Tests
             Assert.False(service.DeletePinnedTile(_other));
         }
 
+        /// <summary>An id that begins a pinned location's id is another location, not pinned.</summary>
+        [Fact]
+        public void LocationWhoseIdBeginsAPinnedIdIsNotPinned()
+        {
+            var service = LiveTiles(UnitsType.Metric);
+            var prefix = Phone.Location("34781", "Prefix", "US", "CO", LocationType.Default);
+
+            service.PinTile(_other, true);
+
+            Assert.False(service.GetIsPinned(prefix));
+            Assert.False(service.DeletePinnedTile(prefix));
+            Assert.True(service.GetIsPinned(_other));
+        }
+
         [Fact]
         public void UpdateMakesEveryTileLiveOrStatic()
         {

@@ -116,11 +116,10 @@ namespace GarroTo.Windows.Services.Phone
                 return false;
             }
             var aLocationId = location.LocationId;
-            // This is a substring match, so an id that is a prefix of another id, such as 1 and
-            // 12, can match the wrong tile.
+            // The whole id after locationId= must match, so 1 does not find the tile of 12.
             var test =
                 ShellTile.ActiveTiles.FirstOrDefault(
-                    x => x.NavigationUri.ToString().Contains("locationId=" + aLocationId));
+                    x => GetLocationIdFromNavigationUri(x.NavigationUri.ToString()) == aLocationId);
             return test != null;
         }
 
@@ -328,7 +327,7 @@ namespace GarroTo.Windows.Services.Phone
         {
             return
                 ShellTile.ActiveTiles.FirstOrDefault(
-                    x => x.NavigationUri.ToString().Contains("locationId=" + locationId));
+                    x => GetLocationIdFromNavigationUri(x.NavigationUri.ToString()) == locationId);
         }
 
         private async Task<LocationModel> GetPinnedTileLocation(ShellTile pinnedTile)
@@ -401,7 +400,7 @@ namespace GarroTo.Windows.Services.Phone
             };
 
             // The id follows locationId= as the last parameter, which is what
-            // GetLocationIdFromNavigationUri and the substring lookups depend on.
+            // GetLocationIdFromNavigationUri and the tile lookups depend on.
             var aUri = new Uri("/Views/MainPage.xaml?locationId=" + location.LocationId, UriKind.Relative);
 
             ShellTile.Create(aUri, aPinnedTileData);
