@@ -117,7 +117,7 @@ namespace GarroTo.Windows.Services
             try
             {
                 var uri =
-                   new Uri(GeoCodeServiceUrl + query +
+                   new Uri(GeoCodeServiceUrl + Uri.EscapeDataString(query) +
                            "?maxResults=10&key=" + ApiKey);
 
                 var handler = new HttpClientHandler { AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate };
@@ -154,7 +154,7 @@ namespace GarroTo.Windows.Services
             try
             {
                 var uri =
-                   new Uri(GeoCodeServiceUrl + query +
+                   new Uri(GeoCodeServiceUrl + Uri.EscapeDataString(query) +
                            "?maxResults=10&key=" + ApiKey);
 
                 var handler = new HttpClientHandler { AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate };

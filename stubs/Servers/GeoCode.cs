@@ -43,7 +43,8 @@ namespace GarroTo.Stubs.Servers
                     {
                         max = 5;
                     }
-                    var words = query.Split(new[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
+                    // Any mark but an apostrophe parts words, so a '?' or '#' of the search is no part of one.
+                    var words = Regex.Split(query, @"[^\w']+").Where(w => w.Length > 0).ToArray();
                     found = addresses
                         .Where(a => words.All(w => AddressName(a).IndexOf(w, StringComparison.OrdinalIgnoreCase) >= 0))
                         .Take(max)
