@@ -252,9 +252,8 @@ namespace GarroTo.Windows.Services.Phone
             var aAdminCode = location.AdminCode;
             var aIsMetric = _settings.UnitType == UnitsType.Metric;
             var aDeviceOsVersion = Environment.OSVersion.Version;
-            // The check needs both Major >= 8 and Minor >= 10, so 8.10 picks the "tb" tall-font
-            // images while 9.0 does not.
-            var useTallFont = aDeviceOsVersion.Major >= 8 && aDeviceOsVersion.Minor >= 10;
+            // 8.10 and every later version pick the "tb" tall-font images.
+            var useTallFont = aDeviceOsVersion >= new Version(8, 10);
 
             // Each image URL has the form base/lang/kind/id/country/admin/nickname/isMetric, with
             // the bool written as True or False. The values are not URL-escaped, so a nickname

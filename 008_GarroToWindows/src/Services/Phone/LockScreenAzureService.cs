@@ -101,8 +101,8 @@ namespace GarroTo.Windows.Services.Phone
                 wb.Invalidate();
                 var imageFileName = GetCurrentImageFileName();
                 using (var iso = IsolatedStorageFile.GetUserStoreForApplication())
+                using (var fileStream = iso.CreateFile(imageFileName))
                 {
-                    var fileStream = iso.CreateFile(imageFileName);
                     // Saved as 480x800 JPEG at quality 80 with no orientation, matching the decode
                     // size above.
                     wb.SaveJpeg(fileStream, LockScreenWidth, LockScreenHeight, 0, 80);

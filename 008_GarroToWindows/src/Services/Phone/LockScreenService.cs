@@ -123,7 +123,7 @@ namespace GarroTo.Windows.Services.Phone
             // The photo download path runs only on 8.1 or later; older phones fall back to a
             // bundled background chosen by icon code, so both branches must leave a 480x800
             // bitmap.
-            if (Environment.OSVersion.Version.Major >= 8 && Environment.OSVersion.Version.Minor >= 10)
+            if (Environment.OSVersion.Version >= new Version(8, 10))
             {
                 HttpClient httpClient = new HttpClient();
                 Uri uri = new Uri(weatherData.PhotoUrl);
@@ -166,8 +166,8 @@ namespace GarroTo.Windows.Services.Phone
             string imageName = GetCurrentImageFileName();
 
             using (var isolatedStorageFile = IsolatedStorageFile.GetUserStoreForApplication())
+            using (Stream stream = isolatedStorageFile.CreateFile(imageName))
             {
-                Stream stream = isolatedStorageFile.CreateFile(imageName);
                 // Saved at the full 480x800 with quality 80; the 0 argument is the orientation
                 // value SaveJpeg requires.
                 bitmap.SaveJpeg(stream, LockScreenWidth, LockScreenHeight, 0, 80);
@@ -328,7 +328,7 @@ namespace GarroTo.Windows.Services.Phone
             _translateTransform = new TranslateTransform { X = 0, Y = 0 };
 
             //draw a rectangle for the accent color, draw it only if the OS is 8.1 or higher, on a 7.8 phone the PhoneAccentColor will cause a crash.
-            if (Environment.OSVersion.Version.Major >= 8 && Environment.OSVersion.Version.Minor >= 10)
+            if (Environment.OSVersion.Version >= new Version(8, 10))
             { 
                 var accentColor = (Color)System.Windows.Application.Current.Resources["PhoneAccentColor"];
                 // Alpha 128 makes the accent band about half transparent, so the photo stays
