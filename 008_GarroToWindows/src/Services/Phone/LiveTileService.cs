@@ -116,11 +116,10 @@ namespace GarroTo.Windows.Services.Phone
                 return false;
             }
             var aLocationId = location.LocationId;
-            // This is a substring match, so an id that is a prefix of another id, such as 1 and
-            // 12, can match the wrong tile.
+            // The whole id after locationId= must match, so 1 does not find the tile of 12.
             var test =
                 ShellTile.ActiveTiles.FirstOrDefault(
-                    x => x.NavigationUri.ToString().Contains("locationId=" + aLocationId));
+                    x => GetLocationIdFromNavigationUri(x.NavigationUri.ToString()) == aLocationId);
             return test != null;
         }
 
@@ -253,9 +252,8 @@ namespace GarroTo.Windows.Services.Phone
             var aAdminCode = location.AdminCode;
             var aIsMetric = _settings.UnitType == UnitsType.Metric;
             var aDeviceOsVersion = Environment.OSVersion.Version;
-            // The check needs both Major >= 8 and Minor >= 10, so 8.10 picks the "tb" tall-font
-            // images while 9.0 does not.
-            var useTallFont = aDeviceOsVersion.Major >= 8 && aDeviceOsVersion.Minor >= 10;
+            // 8.10 and every later version pick the "tb" tall-font images.
+            var useTallFont = aDeviceOsVersion >= new Version(8, 10);
 
             // Each image URL has the form base/lang/kind/id/country/admin/nickname/isMetric, with
             // the bool written as True or False. The values are not URL-escaped, so a nickname
@@ -328,7 +326,7 @@ namespace GarroTo.Windows.Services.Phone
         {
             return
                 ShellTile.ActiveTiles.FirstOrDefault(
-                    x => x.NavigationUri.ToString().Contains("locationId=" + locationId));
+                    x => GetLocationIdFromNavigationUri(x.NavigationUri.ToString()) == locationId);
         }
 
         private async Task<LocationModel> GetPinnedTileLocation(ShellTile pinnedTile)
@@ -401,7 +399,7 @@ namespace GarroTo.Windows.Services.Phone
             };
 
             // The id follows locationId= as the last parameter, which is what
-            // GetLocationIdFromNavigationUri and the substring lookups depend on.
+            // GetLocationIdFromNavigationUri and the tile lookups depend on.
             var aUri = new Uri("/Views/MainPage.xaml?locationId=" + location.LocationId, UriKind.Relative);
 
             ShellTile.Create(aUri, aPinnedTileData);
