@@ -136,7 +136,7 @@ namespace GarroTo.Tests
 
             foreach (var tile in new[] { Phone.Tile("/"), pinned })
                 Assert.True(Phone.WaitFor(() => ((FlipTileData)tile.Data).BackgroundImage.OriginalString
-                    == "http://tilegen.example/w8api/phone8livetile/en-us/mediumCurrent/349727/US/NY/New York/False"));
+                    == "http://tilegen.example/w8api/phone8livetile/en-us/mediumCurrent/349727/US/NY/New%20York/False"));
             var deactivated = pinned.Data;
 
             AppHost.OnUiThread(() => PhoneApplicationService.Current.RaiseClosing());

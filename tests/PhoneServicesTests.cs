@@ -87,7 +87,7 @@ namespace GarroTo.Tests
             service.Update(true);
 
             var primary = (FlipTileData)Phone.Tile("/").Data;
-            Assert.StartsWith("http://tilegen.example/w8api/phone8livetile/en-us/smallcurrent/349727/US/NY/New York/False", primary.SmallBackgroundImage.OriginalString);
+            Assert.StartsWith("http://tilegen.example/w8api/phone8livetile/en-us/smallcurrent/349727/US/NY/New%20York/False", primary.SmallBackgroundImage.OriginalString);
             Assert.Equal("New York", primary.BackContent);
             var secondary = (FlipTileData)Phone.Tile("/Views/MainPage.xaml?locationId=347810").Data;
             Assert.Contains("/347810/US/CO/Denver/False", secondary.WideBackgroundImage.OriginalString);
@@ -123,7 +123,7 @@ namespace GarroTo.Tests
             Environment.SetEnvironmentVariable("GARROTO_GPS", "40.71,-74.0");
             service.Update(true);
 
-            Assert.True(Phone.WaitFor(() => ((FlipTileData)Phone.Tile("/").Data).BackgroundImage.OriginalString.Contains("/349727/US/NY/New York/False")));
+            Assert.True(Phone.WaitFor(() => ((FlipTileData)Phone.Tile("/").Data).BackgroundImage.OriginalString.Contains("/349727/US/NY/New%20York/False")));
         }
 
         [Fact]

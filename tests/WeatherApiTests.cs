@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using GarroTo.Stubs.Servers;
@@ -240,11 +241,21 @@ namespace GarroTo.Tests
         [Fact]
         public async Task LocationsByLatitudeAndLongitude()
         {
-            var nearest = Assert.Single(await new LocationDataService().GetLocationsByLatLon(40.0, -105.3));
+            // A phone set to French still stores the coordinates with a point, as they are read back.
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
+            try
+            {
+                var nearest = Assert.Single(await new LocationDataService().GetLocationsByLatLon(40.0, -105.3));
 
-            Assert.Equal("347810", nearest.LocationId);
-            Assert.Equal(39.7392.ToString(), nearest.Latitude);
-            Assert.Equal(-7.0, nearest.GmtOffSet);
+                Assert.Equal("347810", nearest.LocationId);
+                Assert.Equal("39.7392", nearest.Latitude);
+                Assert.Equal(-7.0, nearest.GmtOffSet);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]

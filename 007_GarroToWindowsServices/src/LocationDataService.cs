@@ -92,8 +92,8 @@ namespace GarroTo.Windows.Services
                                                ? response.LocalizedName
                                                : response.EnglishName,
                     LocationId = response.Key,
-                    Latitude = Convert.ToDouble(response.GeoPosition.Latitude, CultureInfo.InvariantCulture).ToString(),
-                    Longitude = Convert.ToDouble(response.GeoPosition.Longitude, CultureInfo.InvariantCulture).ToString(),
+                    Latitude = Convert.ToDouble(response.GeoPosition.Latitude, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture),
+                    Longitude = Convert.ToDouble(response.GeoPosition.Longitude, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture),
                     GmtOffSet = (double)response.TimeZone.GmtOffset,
                     DmaId = dmaid,
                     VideoCode = response.Details.VideoCode,
@@ -200,9 +200,9 @@ namespace GarroTo.Windows.Services
                                Nickname = obj.LocalizedName == "" ? obj.EnglishName : obj.LocalizedName,
                                LocationId = obj.Details.CanonicalLocationKey,
                                Latitude =
-                                   Convert.ToDouble(obj.GeoPosition.Latitude, CultureInfo.InvariantCulture).ToString(),
+                                   Convert.ToDouble(obj.GeoPosition.Latitude, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture),
                                Longitude =
-                                   Convert.ToDouble(obj.GeoPosition.Longitude, CultureInfo.InvariantCulture).ToString(),
+                                   Convert.ToDouble(obj.GeoPosition.Longitude, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture),
                                GmtOffSet = (double)obj.TimeZone.GmtOffset,
                                DmaId = dmaid,
                                VideoCode = obj.Details.VideoCode,

@@ -256,8 +256,9 @@ namespace GarroTo.Windows.Services.Phone
             var useTallFont = aDeviceOsVersion >= new Version(8, 10);
 
             // Each image URL has the form base/lang/kind/id/country/admin/nickname/isMetric, with
-            // the bool written as True or False. The values are not URL-escaped, so a nickname
-            // containing a slash changes the path.
+            // the bool written as True or False. The nickname is escaped, so a slash, '?' or '#' in
+            // it stays inside its segment; the back of the tile shows it as it is.
+            var aEscapedNickname = Uri.EscapeDataString(aNickname);
             var flipTileData = new FlipTileData
             {
                 Title = "",
@@ -266,29 +267,29 @@ namespace GarroTo.Windows.Services.Phone
                 SmallBackgroundImage = new Uri(string.Format("{0}/{1}/{2}/{3}/{4}/{5}/{6}/{7}", LiveTileServiceBaseUrl,
                     aLanguageIsoCode,
                     "smallcurrent",
-                    aLocationId, aCountryCode, aAdminCode, aNickname,
+                    aLocationId, aCountryCode, aAdminCode, aEscapedNickname,
                     aIsMetric)),
                 BackContent = GetTileTitleShortened(aNickname, 12),
                 BackgroundImage = new Uri(string.Format("{0}/{1}/{2}/{3}/{4}/{5}/{6}/{7}", LiveTileServiceBaseUrl,
                     aLanguageIsoCode,
                     useTallFont ? "mediumCurrenttb" : "mediumCurrent",
-                    aLocationId, aCountryCode, aAdminCode, aNickname,
+                    aLocationId, aCountryCode, aAdminCode, aEscapedNickname,
                     aIsMetric)),
                 BackBackgroundImage = new Uri(string.Format("{0}/{1}/{2}/{3}/{4}/{5}/{6}/{7}", LiveTileServiceBaseUrl,
                     aLanguageIsoCode,
                     useTallFont ? "mediumForecasttb" : "mediumForecast",
-                    aLocationId, aCountryCode, aAdminCode, aNickname,
+                    aLocationId, aCountryCode, aAdminCode, aEscapedNickname,
                     aIsMetric)),
                 WideBackContent = GetTileTitleShortened(aNickname, 21),
                 WideBackgroundImage = new Uri(string.Format("{0}/{1}/{2}/{3}/{4}/{5}/{6}/{7}", LiveTileServiceBaseUrl,
                     aLanguageIsoCode,
                     useTallFont ? "wideCurrenttb" : "wideCurrent",
-                    aLocationId, aCountryCode, aAdminCode, aNickname,
+                    aLocationId, aCountryCode, aAdminCode, aEscapedNickname,
                     aIsMetric)),
                 WideBackBackgroundImage = new Uri(string.Format("{0}/{1}/{2}/{3}/{4}/{5}/{6}/{7}", LiveTileServiceBaseUrl,
                     aLanguageIsoCode,
                     useTallFont ? "wideForecasttb" : "wideForecast",
-                    aLocationId, aCountryCode, aAdminCode, aNickname,
+                    aLocationId, aCountryCode, aAdminCode, aEscapedNickname,
                     aIsMetric))
             };
 

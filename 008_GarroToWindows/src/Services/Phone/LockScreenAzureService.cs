@@ -85,10 +85,9 @@ namespace GarroTo.Windows.Services.Phone
                 var isCelsiusSelected = _settings.UnitType == Models.Types.UnitsType.Celsius;
 
                 var client = new HttpClient();
-                // The path segments are joined unescaped, so a display name with a slash or
-                // reserved character changes the URL's shape. The last segment is the text form of
-                // the boolean.
-                var uri = new Uri(LockScreenBaseUrl + "/" + _settings.Language.IsoCode + "/photolockscreen/" + _homeLocation.LocationId + "/" + countryCode + "/" + adminCode + "/" + _homeLocation.DisplayName + "/" + isCelsiusSelected);
+                // The display name is escaped, so a slash or reserved character in it stays inside
+                // its segment. The last segment is the text form of the boolean.
+                var uri = new Uri(LockScreenBaseUrl + "/" + _settings.Language.IsoCode + "/photolockscreen/" + _homeLocation.LocationId + "/" + countryCode + "/" + adminCode + "/" + Uri.EscapeDataString(_homeLocation.DisplayName) + "/" + isCelsiusSelected);
 
                 // Get image from the uri
                 var imageData = await client.GetByteArrayAsync(uri);
